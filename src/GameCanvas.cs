@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameCanvas : MyCanvas
+{
+    public static GameCanvas instance = null;
+    void Awake()
+    {
+        instance = this;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RankForm : MonoBehaviour
+{
+    void Start()
+    {
+        DataManager.RequestWinRank(da=> {
+        });
+    }
+
+    void GetRankData(DataArgs da)
+    {
+    }
+}
