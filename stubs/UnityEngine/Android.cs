@@ -1,0 +1,67 @@
+// Stand-in for Unity's Android bridge: AndroidJavaClass/AndroidJavaObject calls go to AndroidJavaBridge.Handler (the Player's activity stand-in).
+using System;
+
+namespace UnityEngine
+{
+    public static class AndroidJavaBridge
+    {
+        /// <summary>(className, method, args) -> result. Default: nothing answers (null / default(T)).</summary>
+        public static Func<string, string, object[], object> Handler;
+
+        internal static object Call(string className, string method, object[] args)
+        {
+            Func<string, string, object[], object> h = Handler;
+            return h == null ? null : h(className, method, args ?? new object[0]);
+        }
+
+        internal static T Convert<T>(object value)
+        {
+            if (value == null) return default(T);
+            if (value is T t) return t;
+            if (typeof(T) == typeof(AndroidJavaObject) && value is string s) return (T)(object)new AndroidJavaObject(s, true);
+            if (typeof(T) == typeof(string)) return (T)(object)value.ToString();
+            return (T)System.Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            AndroidJavaBridge.Call(className, "<init>", args);
+        }
+
+        internal AndroidJavaObject(string className, bool noInit) { this.className = className; }
+
+        public string ClassName { get { return className; } }
+
+        public void Call(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
+        public void CallStatic(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
+        public T Get<T>(string fieldName) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, fieldName, new object[0])); }
+        public void Set<T>(string fieldName, T val) { AndroidJavaBridge.Call(className, fieldName, new object[] { val }); }
+        public T GetStatic<T>(string fieldName)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject) && fieldName == "currentActivity" && className == "com.unity3d.player.UnityPlayer")
+                return (T)(object)new AndroidJavaObject("currentActivity", true);
+            return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, fieldName, new object[0]));
+        }
+        public void SetStatic<T>(string fieldName, T val) { AndroidJavaBridge.Call(className, fieldName, new object[] { val }); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, true) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterfaceName;
+        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+    }
+}
