@@ -1,9 +1,7 @@
 // Stand-in for Unity's player around this game: app start (scene load), the frame loop, touches, app
 // events and a text view of the screen, driven by one-line commands.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -378,6 +376,10 @@ namespace HexPlayer
             {
                 sb.AppendLine("ai board:");
                 sb.Append(Board(AIGrid.Grids, g => (int)g.blockType, g => true));
+                if (AIView.instance != null && AIView.instance.gameObject.activeInHierarchy)
+                {
+                    sb.AppendLine("opponent " + AIView.instance.name.text + "  " + AIView.instance.city.text + "  " + AIView.instance.distance.text);
+                }
             }
             sb.AppendLine("score " + Global.Score + "  ai " + Global.AIScore + "  time " + (int)(GameControl.residualTime / 60) + ":"
                 + ((int)(GameControl.residualTime % 60)).ToString("00") + "  mode " + GameControl.ModeType + "  gold " + global::Player.LocalPlayer.gold

@@ -249,41 +249,40 @@ namespace HexPlayer
             return Resources.Load<GameObject>(path);
         }
 
-        static Component Put(GameObject parent, string name, string script, Vector3 local)
+        static T Put<T>(GameObject parent, Vector3 local) where T : Component
         {
-            return Attach(Child(parent, name, local), GameAssembly.GetType(script));
+            return (T)Attach(Child(parent, typeof(T).Name, local), typeof(T));
         }
 
-        static GameObject Canvas(string script, Vector3 position)
+        static GameObject Canvas<T>(Vector3 position) where T : MyCanvas
         {
-            GameObject go = new GameObject(script);
+            GameObject go = new GameObject(typeof(T).Name);
             Rect(go).sizeDelta = new Vector2(640, 640f * Screen.height / Screen.width);
             go.transform.position = position;
             go.transform.localScale = Vector3.one * CanvasScale;
-            Attach(go, GameAssembly.GetType(script));
+            Attach(go, typeof(T));
             return go;
         }
 
-        static void Set(Component c, string field, object value)
+        /// <summary>A board cell: hexagon size, a round collider for the drop, the skin image, the tier-7 star
+        /// (a button with the blinking Bilin, hidden until a 7 is placed).</summary>
+        static GameObject Cell(GameObject cell, bool isAI)
         {
-            FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            f.SetValue(c, value);
-        }
-
-        /// <summary>The tier-7 star of a board cell: a button with the blinking Bilin, hidden until a 7 is placed.</summary>
-        static void StarOn(GameObject cell)
-        {
-            Grid grid = cell.GetComponent<Grid>();
-            Button star = grid != null ? grid.bilinStar : cell.GetComponent<AIGrid>().bilinStar;
+            Rect(cell).sizeDelta = new Vector2(80, 92);
+            cell.GetComponent<CircleCollider2D>().radius = 40;
+            SkinItem(cell, true, isAI);
+            Button star = isAI ? cell.GetComponent<AIGrid>().bilinStar : cell.GetComponent<Grid>().bilinStar;
             Attach(star.gameObject, typeof(Bilin));
             star.gameObject.SetActive(false);
+            return cell;
         }
 
-        static void SkinItem(GameObject go, string flag, bool isAI)
+        static void SkinItem(GameObject go, bool isGrid, bool isAI)
         {
-            Component item = go.AddComponent(typeof(SkinItemImage));
-            Set(item, flag, true);
-            Set(item, "isAI", isAI);
+            SkinItemImage item = go.AddComponent<SkinItemImage>();
+            item.isGrid = isGrid;
+            item.isBlock = !isGrid;
+            item.isAI = isAI;
         }
 
         /// <summary>The share card planes (classic and versus) and the control that renders them.</summary>
@@ -294,7 +293,7 @@ namespace HexPlayer
             ShareTexturePlane[] planes = new ShareTexturePlane[2];
             for (int i = 0; i < 2; i++)
             {
-                planes[i] = (ShareTexturePlane)Put(go, "ShareTexturePlane" + i, "ShareTexturePlane", Vector3.zero);
+                planes[i] = Put<ShareTexturePlane>(go, Vector3.zero);
                 planes[i].planeType = (ShareTexturePlane.PlaneType)i;
             }
             ((ShareTextureControl)Attach(go, typeof(ShareTextureControl))).planes = planes;
@@ -307,45 +306,35 @@ namespace HexPlayer
             blank = null;
             Prefabs();
 
-            // Prefabs the scene's scripts reference directly.
-            GameObject gridPrefab = PrefabOf("Grid");
-            Rect(gridPrefab).sizeDelta = new Vector2(80, 92);
-            ((CircleCollider2D)gridPrefab.GetComponent(typeof(CircleCollider2D))).radius = 40;
-            StarOn(gridPrefab);
-            SkinItem(gridPrefab, "isGrid", false);
-            GameObject aiGridPrefab = PrefabOf("AIGrid");
-            Rect(aiGridPrefab).sizeDelta = new Vector2(80, 92);
-            ((CircleCollider2D)aiGridPrefab.GetComponent(typeof(CircleCollider2D))).radius = 40;
-            StarOn(aiGridPrefab);
-            SkinItem(aiGridPrefab, "isGrid", true);
+            // Prefabs the scene's scripts reference directly: board cells (with a collider for the drop and the
+            // tier-7 star), tiles, the hint board of TipGridForm, the skin carousel's pages, the lost-connection form.
+            GameObject gridPrefab = Cell(PrefabOf("Grid"), false);
+            GameObject aiGridPrefab = Cell(PrefabOf("AIGrid"), true);
             GameObject blockPrefab = PrefabOf("Block");
             Rect(blockPrefab).sizeDelta = new Vector2(80, 92);
-            SkinItem(blockPrefab, "isBlock", false);
+            SkinItem(blockPrefab, false, false);
             GameObject tipGridPrefab = PrefabOf("TipGrid");
             Rect(tipGridPrefab).sizeDelta = new Vector2(80, 92);
-            Component tipControl = Put(PrefabOf("Form/TipGridForm"), "TipGridControl", "TipGridControl", Vector3.zero);
-            Set(tipControl, "TipGridPrefab", tipGridPrefab);
-            // The skin carousel's three pages (one per skin).
-            Component sss = PrefabOf("Form/ChooseSkinForm").GetComponentInChildren<ShowSkinScroll>(true);
+            Put<TipGridControl>(PrefabOf("Form/TipGridForm"), Vector3.zero).TipGridPrefab = tipGridPrefab;
+            ShowSkinScroll sss = PrefabOf("Form/ChooseSkinForm").GetComponentInChildren<ShowSkinScroll>(true);
             for (int i = 0; i < 3; i++)
             {
                 Child(sss.GetComponent<ScrollRect>().content.gameObject, "Page" + i, Vector3.right * 640 * i);
             }
             GameObject lost = Prefab("LostConnect", typeof(Form));
-            Put(lost, "ReconnectAnim", "ReconnectAnim", Vector3.zero);
+            Put<ReconnectAnim>(lost, Vector3.zero);
 
             EngineLoop.BeginSceneLoad();
             Vector3 center = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            GameObject ui = Canvas<UICanvas>(center);
+            GameObject game = Canvas<GameCanvas>(center);
+            GameObject ai = Canvas<AICanvas>(center + Vector3.right * AIOffset);
 
-            GameObject ui = Canvas("UICanvas", center);
-            GameObject game = Canvas("GameCanvas", center);
-            GameObject ai = Canvas("AICanvas", center + Vector3.right * AIOffset);
-
-            // The player's board, pieces, bin and score.
+            // The player's board, piece, bin, score and buttons.
             GameObject grids = Child(game, "Grids", Vector3.up * 120);
-            Put(game, "Plan", "Plan", (Vector3)typeof(Plan).GetField("zeroPosition").GetValue(null));
-            Put(game, "RubbishBin", "RubbishBin", new Vector3(230, -380, 0));
-            Put(game, "ScoreShow", "ScoreShow", new Vector3(0, 440, 0));
+            Put<Plan>(game, Plan.zeroPosition);
+            Put<RubbishBin>(game, new Vector3(230, -380, 0));
+            Put<ScoreShow>(game, new Vector3(0, 440, 0));
             GameObject returnButton = Child(game, "ReturnButton", new Vector3(-260, 500, 0));
             returnButton.AddComponent<Button>();
             GameObject resetButton = Child(game, "ResetButton", new Vector3(260, 500, 0));
@@ -353,42 +342,38 @@ namespace HexPlayer
 
             // The opponent's board and piece, on its own canvas.
             GameObject aiGrids = Child(ai, "AIGrids", Vector3.up * 120);
-            Put(ai, "AIPlan", "AIPlan", (Vector3)typeof(AIPlan).GetField("zeroPosition").GetValue(null));
+            Put<AIPlan>(ai, AIPlan.zeroPosition);
 
             // The UI canvas: the opponent's view (name, city, time, score) and the hand.
-            Component aiView = Put(ui, "AIView", "AIView", new Vector3(0, 500, 0));
-            Set(aiView, "aiCanvas", ai);
-            Put(aiView.gameObject, "AIScoreShow", "AIScoreShow", new Vector3(200, 0, 0));
-            Component hand = Put(ui, "TipHand", "TipHand", Vector3.zero);
-            ((GameObject)hand.GetType().GetField("ClickEffect").GetValue(hand)).SetActive(false);
+            AIView aiView = Put<AIView>(ui, new Vector3(0, 500, 0));
+            aiView.aiCanvas = ai;
+            Put<AIScoreShow>(aiView.gameObject, new Vector3(200, 0, 0));
+            Put<TipHand>(ui, Vector3.zero).ClickEffect.SetActive(false);
 
             // Managers.
-            Component global = Put(null, "Global", "Global", Vector3.zero);
-            Set(global, "GridPrefab", gridPrefab);
-            Set(global, "GridParent", grids.transform);
-            Set(global, "BlockPrefab", blockPrefab);
-            Set(global, "EffectPrefab", PrefabOf("Effect"));
-            Set(global, "ScroePrefab", PrefabOf("ScoreTag"));
-            Set(global, "TagTextPrefab", PrefabOf("TagText"));
-            Set(global, "TipGridFormPrefab", PrefabOf("Form/TipGridForm"));
-            Set(global, "SharePrefab", PrefabOf("Form/ShareForm"));
-            Set(global, "BombPrefab1", PrefabOf("Effect"));
-            Set(global, "BombPrefab2", PrefabOf("Effect"));
-            Set(global, "BombPrefab3", PrefabOf("Effect"));
-            Component control = Put(null, "GameControl", "GameControl", Vector3.zero);
-            Set(control, "returnButton", returnButton);
-            Component aiControl = Put(null, "AIControl", "AIControl", Vector3.zero);
-            Set(aiControl, "AIGridPrefab", aiGridPrefab);
-            Set(aiControl, "AIGridParent", aiGrids.transform);
-            Put(null, "AIAnimation", "AIAnimation", Vector3.zero);
-            Component back = Put(null, "BackgroundRun", "BackgroundRun", Vector3.zero);
-            Set(back, "LostConnectPrefab", lost);
-            Component np = Put(ui, "NewPlayer", "NewPlayer", Vector3.zero);
-            Set(np, "resetButton", resetButton);
-            Put(null, "SpriteManager", "SpriteManager", Vector3.zero);
-            Put(null, "LORVOTEC", "LORVOTEC", Vector3.zero);
-            Put(null, "LORVOTEC_Android", "LORVOTEC_Android", Vector3.zero);
-            Put(null, "MySocial", "MySocial", Vector3.zero);
+            Global global = Put<Global>(null, Vector3.zero);
+            global.GridPrefab = gridPrefab;
+            global.GridParent = grids.transform;
+            global.BlockPrefab = blockPrefab;
+            global.EffectPrefab = PrefabOf("Effect");
+            global.ScroePrefab = PrefabOf("ScoreTag");
+            global.TagTextPrefab = PrefabOf("TagText");
+            global.TipGridFormPrefab = PrefabOf("Form/TipGridForm");
+            global.SharePrefab = PrefabOf("Form/ShareForm");
+            global.BombPrefab1 = PrefabOf("Effect");
+            global.BombPrefab2 = PrefabOf("Effect");
+            global.BombPrefab3 = PrefabOf("Effect");
+            Put<GameControl>(null, Vector3.zero).returnButton = returnButton;
+            AIControl aiControl = Put<AIControl>(null, Vector3.zero);
+            aiControl.AIGridPrefab = aiGridPrefab;
+            aiControl.AIGridParent = aiGrids.transform;
+            Put<AIAnimation>(null, Vector3.zero);
+            Put<BackgroundRun>(null, Vector3.zero).LostConnectPrefab = lost;
+            Put<NewPlayer>(ui, Vector3.zero).resetButton = resetButton;
+            Put<SpriteManager>(null, Vector3.zero);
+            Put<LORVOTEC>(null, Vector3.zero);
+            Put<LORVOTEC_Android>(null, Vector3.zero);
+            Put<MySocial>(null, Vector3.zero);
             ShareTexture();
 
             // The start screen.

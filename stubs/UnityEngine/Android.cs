@@ -36,32 +36,21 @@ namespace UnityEngine
 
         internal AndroidJavaObject(string className, bool noInit) { this.className = className; }
 
-        public string ClassName { get { return className; } }
-
         public void Call(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
-        public T Get<T>(string fieldName) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, fieldName, new object[0])); }
-        public void Set<T>(string fieldName, T val) { AndroidJavaBridge.Call(className, fieldName, new object[] { val }); }
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject) && fieldName == "currentActivity" && className == "com.unity3d.player.UnityPlayer")
                 return (T)(object)new AndroidJavaObject("currentActivity", true);
             return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, fieldName, new object[0]));
         }
-        public void SetStatic<T>(string fieldName, T val) { AndroidJavaBridge.Call(className, fieldName, new object[] { val }); }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className, true) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterfaceName;
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<KeyValuePair<double, Object>> delayedDestroys = new List<KeyValuePair<double, Object>>();
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -20,18 +19,10 @@ namespace UnityEngine
         internal static int suspend;
         static bool loading;
 
-        internal static double time, unscaledTime, fixedTime;
+        internal static double time, unscaledTime;
         static double fixedAccum;
         internal static float deltaTime, unscaledDeltaTime, timeScale = 1f, fixedDeltaTime = 0.02f;
         internal static bool inFixed;
-
-        internal class PendingInvoke
-        {
-            internal MonoBehaviour host;
-            internal string method;
-            internal double at;
-            internal float rate;
-        }
 
         /// <summary>Raised by Reset before the scene is dropped (DOTween kills its tweens here).</summary>
         public static event Action Resetting;
@@ -57,7 +48,6 @@ namespace UnityEngine
             sceneObjects.Clear();
             behaviours.Clear();
             coroutines.Clear();
-            invokes.Clear();
             destroyQueue.Clear();
             delayedDestroys.Clear();
             startQueue.Clear();
@@ -68,7 +58,7 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             Settings.Clear();
             Random.Reseed();
-            time = unscaledTime = fixedTime = fixedAccum = 0;
+            time = unscaledTime = fixedAccum = 0;
             deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -127,7 +117,6 @@ namespace UnityEngine
             while (fixedAccum >= fixedDeltaTime - 1e-7)
             {
                 fixedAccum -= fixedDeltaTime;
-                fixedTime += fixedDeltaTime;
                 inFixed = true;
                 try { Broadcast("FixedUpdate"); }
                 finally { inFixed = false; }
@@ -144,7 +133,6 @@ namespace UnityEngine
                 else Debug.Log("UnitySendMessage: object " + s[0] + " not found");
             }
 
-            RunInvokes();
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done || co.yieldFrame >= FrameCount || co.waitFor is WaitForEndOfFrame) continue;
@@ -184,17 +172,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (!b.destroyed && b.enabledSent && b.enabled && b.started) Message(b, message, null, out object r);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (PendingInvoke i in invokes.ToArray())
-            {
-                if (i.at > time || !invokes.Contains(i)) continue;
-                if (!Object.IsAlive(i.host)) { invokes.Remove(i); continue; }
-                if (i.rate > 0f) i.at += i.rate; else invokes.Remove(i);
-                if (i.host.gameObject.activeInHierarchy) Message(i.host, i.method, null, out object r);
-            }
         }
 
         // ---- messages ----
@@ -336,7 +313,6 @@ namespace UnityEngine
                 if (b.enabledSent) { b.enabledSent = false; Message(b, "OnDisable", null, out object r); }
                 if (b.awoken) Message(b, "OnDestroy", null, out object r2);
                 StopAll(b);
-                invokes.RemoveAll(i => i.host == b);
                 behaviours.Remove(b);
             }
             c.destroyed = true;
@@ -363,6 +339,9 @@ namespace UnityEngine
             object y = co.routine.Current;
             co.yieldFrame = FrameCount;
             co.waitFor = y;
+            // Resumed in the order they yielded, as Unity does.
+            coroutines.Remove(co);
+            coroutines.Add(co);
             if (y is WaitForSeconds w) co.until = time + w.seconds;
             else if (y is Coroutine child) { if (!child.done) child.waiter = co; }
             else if (y is IEnumerator e && !(y is CustomYieldInstruction))

@@ -52,8 +52,22 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
-    }
 
+        // Objects and components on active scene objects, in creation order of their objects.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>();
+            foreach (GameObject go in EngineLoop.sceneObjects.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) list.Add(go);
+                foreach (Component c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
+            }
+            return list.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static T FindObjectOfType<T>() where T : Object { Object[] a = FindObjectsOfType(typeof(T)); return a.Length > 0 ? (T)a[0] : null; }
+    }
 
     public sealed class GameObject : Object
     {
@@ -61,7 +75,6 @@ namespace UnityEngine
         [NonSerialized] internal bool isAssetRoot;
         [NonSerialized] internal bool activeSelfValue = true;
         [NonSerialized] internal bool live;   // currently active in the scene (messages delivered)
-        [NonSerialized] internal int creationOrder = ++EngineLoop.creationCounter;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -259,7 +272,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, false, new RectTransform());
             var tr = go.transform;
             go.activeSelfValue = src.activeSelfValue;
-            go.layer = src.layer;
             go.tag = src.tag;
             map[src] = go;
             map[src.transform] = tr;
@@ -321,7 +333,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), false);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], false);
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-            if (t.Assembly == typeof(Object).Assembly) return t.IsValueType || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(t);
+            if (t.Assembly == typeof(Object).Assembly) return t.IsValueType || typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(t);
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
         }
 

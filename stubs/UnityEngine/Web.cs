@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: a real HTTP request completed synchronously (HEX_WWW_REDIRECT sends every address to one local server).
+// Stand-in for Unity's WWW: a real HTTP request completed synchronously (HEX_WWW_REDIRECT sends every address to one local server).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,18 +24,14 @@ namespace UnityEngine
         byte[] data = new byte[0];
         public string url { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
+        // As in Unity, a request is not done in the frame it was made; its result is ready all the same.
+        int doneFrame;
+        public bool isDone { get { return EngineLoop.FrameCount > doneFrame; } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public override bool keepWaiting { get { return !isDone; } }
 
-        public WWW(string url) { Request(url, null, null); }
-        public WWW(string url, WWWForm form) { Request(url, form.data, form.headers); }
-        public WWW(string url, byte[] postData) { Request(url, postData, null); }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Request(url, postData, headers); }
-
-        void Request(string address, byte[] post, Dictionary<string, string> headers)
+        // The GET runs to its end here (at most ~5 s), so the result is there before game time moves on.
+        public WWW(string address)
         {
             url = address;
             try
@@ -53,12 +49,8 @@ namespace UnityEngine
                     var r = new Uri(redirect);
                     target = new UriBuilder(uri) { Scheme = r.Scheme, Host = r.Host, Port = r.Port }.Uri;
                 }
-                var msg = new HttpRequestMessage(post != null ? HttpMethod.Post : HttpMethod.Get, target);
+                var msg = new HttpRequestMessage(HttpMethod.Get, target);
                 if (redirect.Length > 0) msg.Headers.TryAddWithoutValidation("X-Original-Host", uri.Host);
-                if (post != null) msg.Content = new ByteArrayContent(post);
-                if (headers != null)
-                    foreach (var kv in headers)
-                        if (!msg.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && msg.Content != null) msg.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
                 using (HttpResponseMessage resp = Client.Send(msg))
                 {
                     foreach (var h in resp.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
@@ -82,12 +74,11 @@ namespace UnityEngine
             }
             finally
             {
-                isDone = true;
+                doneFrame = EngineLoop.FrameCount;
             }
         }
 
         public byte[] bytes { get { return data; } }
-        public int bytesDownloaded { get { return data.Length; } }
         public string text
         {
             get
@@ -105,17 +96,14 @@ namespace UnityEngine
                 return t;
             }
         }
-        public Texture2D textureNonReadable { get { return texture; } }
-        public AudioClip GetAudioClip() { return new AudioClip { name = url }; }
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(data); }
         public void Dispose() { }
 
-        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-        public static string EscapeURL(string s, Encoding e)
+        // Form encoding as Unity does it: space as '+', other reserved bytes as lower-case %xx.
+        public static string EscapeURL(string s)
         {
             if (s == null) return null;
             var sb = new StringBuilder();
-            foreach (byte b in e.GetBytes(s))
+            foreach (byte b in Encoding.UTF8.GetBytes(s))
             {
                 char c = (char)b;
                 if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || "-_.*!'()".IndexOf(c) >= 0) sb.Append(c);
@@ -124,18 +112,5 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-        public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-        public static string UnEscapeURL(string s, Encoding e) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-    }
-
-    public class WWWForm
-    {
-        readonly List<string> fields = new List<string>();
-        public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-        public void AddField(string fieldName, string value) { fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddField(fieldName, Convert.ToBase64String(contents)); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
-        public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
     }
 }
