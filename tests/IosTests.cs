@@ -1,31 +1,13 @@
 // ReceiveDataFromiOS's handlers that take no native call, on an iPhone build.
-using System;
 using System.Linq;
 using HexPlayer;
-using HexServer;
 using UnityEngine;
 using Xunit;
 
-public class IosTests : IDisposable
+public class IosTests : GameTest
 {
-    readonly string oldPlatform = Environment.GetEnvironmentVariable("HEX_PLATFORM");
-    readonly string oldRedirect = Environment.GetEnvironmentVariable("HEX_WWW_REDIRECT");
-    readonly GameServer server = new GameServer();
-
-    public IosTests()
+    public IosTests() : base("IPhonePlayer")
     {
-        server.Start();
-        Environment.SetEnvironmentVariable("HEX_PLATFORM", "IPhonePlayer");
-        Environment.SetEnvironmentVariable("HEX_WWW_REDIRECT", server.Url);
-        new Game().Build();
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("HEX_PLATFORM", oldPlatform);
-        Environment.SetEnvironmentVariable("HEX_WWW_REDIRECT", oldRedirect);
-        EngineLoop.Reset();
-        server.Stop();
     }
 
     [Fact]
@@ -33,7 +15,7 @@ public class IosTests : IDisposable
     {
         new GameObject("iOS").AddComponent<ReceiveDataFromiOS>().ReceiveDateFromiOS("UDID-7|x|1080|1920|iPhone9,1|11.2");
         EngineLoop.Run(1, Game.Frame);
-        string json = server.Reports.Select(r => r["jsonString"]).Single(j => j.Contains("UDID-7"));
+        string json = Game.Server.Reports.Select(r => r["jsonString"]).Single(j => j.Contains("UDID-7"));
         Assert.Contains("1080*1920", json);
         Assert.Contains("iPhone9,1", json);
         Assert.Contains("ios", json);
@@ -44,6 +26,8 @@ public class IosTests : IDisposable
     {
         ReceiveDataFromiOS.GetWxAuthorize();
         EngineLoop.Run(2, Game.Frame);
-        Assert.Contains(server.Accounts.Values, a => a.LoginType == (int)global::Player.LoginType.WX && a.UserId.StartsWith("o"));
+        HexServer.Account a = Game.Server.Accounts[global::Player.LocalAccountID];
+        Assert.Equal((int)global::Player.LoginType.WX, a.LoginType);
+        Assert.StartsWith("o", a.UserId);
     }
 }
