@@ -2,6 +2,7 @@
 // share, ads, pay, clipboard and device info, answering through UnitySendMessage to the "MySocial" object.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace HexPlayer
@@ -94,7 +95,8 @@ namespace HexPlayer
             string m = method.ToLowerInvariant();
             if (m.Contains("imei") || m.Contains("deviceid"))
             {
-                return "86" + ((uint)Environment.MachineName.GetHashCode()).ToString("D13").Substring(0, 13);
+                // A hash that stays the same from one start to the next, as a device's IMEI does.
+                return "86" + ((uint)Environment.MachineName.Aggregate(17, (h, c) => h * 31 + c)).ToString("D13").Substring(0, 13);
             }
             if (m.Contains("display") || m.Contains("screen"))
             {

@@ -337,8 +337,10 @@ namespace HexPlayer
                     break;
                 }
             }
+            // Placed when the board changed (a merge can empty the cell the piece went to).
+            string before = Board(Grid.Grids, c => (int)c.blockType, c => true);
             plan.OnEndDrag(null);
-            o.AppendLine(g.empty ? "not placed" : "placed");
+            o.AppendLine(before == Board(Grid.Grids, c => (int)c.blockType, c => true) ? "not placed" : "placed");
             for (int i = 0; i < 3; i++)
             {
                 EngineLoop.Step(Frame);
