@@ -97,6 +97,27 @@ public class Mode1Tests : BoardTest
         Assert.Equal(4 + 12, Global.Score);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnEqualPairMergesAtItsHeadTile(bool turned)
+    {
+        Mode1();
+        Cell(3, 4, 2);
+        Cell(3, 10, 2);
+        Piece(2, 2);
+        if (turned)
+        {
+            Do("tap 0");
+        }
+        Do("drag 0 3 6");
+        Do("wait 1");
+        // All four 2s are one group: 4 x 2, the 3 where the piece's first tile went, wherever the turn put it.
+        Assert.Equal(8, Global.Score);
+        Assert.Single(Grid.Full);
+        Assert.Equal(3, Tier(3, turned ? 8 : 6));
+    }
+
     [Fact]
     public void TierSevenBlastsItsNeighbours()
     {

@@ -25,6 +25,7 @@ public class RubbishBinTests : BoardTest
         Assert.Equal(100, Account.Gold);
         Assert.True(Throw());
         Assert.Equal(80, Account.Gold);
+        Assert.Equal("40金币", RubbishBin.instance.Info.text);
         Assert.True(Throw());
         Assert.Equal(40, Account.Gold);
         Assert.Equal(40, global::Player.LocalPlayer.gold);
@@ -65,7 +66,6 @@ public class RubbishBinTests : BoardTest
         if (!binLeft)
         {
             RubbishBin.BinCount = 0;
-            Account.Gold = 0;
             global::Player.LocalPlayer.gold = 0;
         }
         Piece(1);
@@ -75,5 +75,11 @@ public class RubbishBinTests : BoardTest
         Assert.Equal(!binLeft, GameControl.isPlayerOver);
         Assert.Equal(binLeft, r != Quaternion.identity);
         Assert.Equal(!binLeft, Do("screen").Contains("form FaildInfoForm"));
+        if (binLeft)
+        {
+            // Using the bin stops the hint.
+            Do("click RubbishBin.Click");
+            Assert.True(Plan.ShakeCoroutine == null);
+        }
     }
 }
