@@ -24,7 +24,7 @@ public class LeaderboardForm : Form
     public Sprite sprite21;
 
 
-    GeneralLeaderList.RankType modeType = GeneralLeaderList.RankType.Mode1;
+    GeneralLeaderList.RankType modeType = GeneralLeaderList.RankType.None;
 
 
     public static void Create()

@@ -130,6 +130,9 @@ namespace HexPlayer
                 case "drag":
                     Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), o);
                     break;
+                case "swipe":
+                    Swipe(w[1], float.Parse(w[2], CultureInfo.InvariantCulture), o);
+                    break;
                 case "tap":
                     Plan.Plans[int.Parse(w[1])].OnPointerClick(null);
                     EngineLoop.Step(Frame);
@@ -167,7 +170,7 @@ namespace HexPlayer
                     o.Append(Screen());
                     break;
                 case "help":
-                    o.AppendLine("wait S | click Type.Method [args] | set Type.field text | drag P X Y | tap P | pause | resume | quit | net off|on | restart | screen");
+                    o.AppendLine("wait S | click Type.Method [args] | set Type.field text | drag P X Y | tap P | swipe Type DX | pause | resume | quit | net off|on | restart | screen");
                     break;
                 default:
                     o.AppendLine("unknown command: " + w[0]);
@@ -345,6 +348,32 @@ namespace HexPlayer
             }
         }
 
+        /// <summary>A finger laid on the newest active component of a type that takes drags (the skin
+        /// carousel), moved DX pixels across over ten frames, then lifted.</summary>
+        void Swipe(string type, float dx, StringBuilder o)
+        {
+            Component c = Newest(FindType(type));
+            if (!(c is UnityEngine.EventSystems.IBeginDragHandler))
+            {
+                o.AppendLine("nothing to swipe: " + type);
+                return;
+            }
+            Vector3 start = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+            EngineLoop.MousePosition = start;
+            ((UnityEngine.EventSystems.IBeginDragHandler)c).OnBeginDrag(null);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineLoop.MousePosition = start + Vector3.right * dx * i / 10;
+                EngineLoop.Step(Frame);
+                if (c is UnityEngine.EventSystems.IDragHandler)
+                {
+                    ((UnityEngine.EventSystems.IDragHandler)c).OnDrag(null);
+                }
+            }
+            ((UnityEngine.EventSystems.IEndDragHandler)c).OnEndDrag(null);
+            EngineLoop.Step(Frame);
+        }
+
         static string Board<T>(T[,] grids, Func<T, int> tier, Func<T, bool> enabled) where T : class
         {
             StringBuilder sb = new StringBuilder();
@@ -411,6 +440,10 @@ namespace HexPlayer
                     {
                         sb.Append(" [" + t.text.Replace("\r", "").Replace("\n", " ") + "]");
                     }
+                }
+                foreach (InputField input in form.GetComponentsInChildren<InputField>())
+                {
+                    sb.Append(" {" + input.text + "}");
                 }
                 sb.AppendLine();
             }

@@ -320,7 +320,12 @@ namespace HexPlayer
             for (int i = 0; i < 3; i++)
             {
                 Child(sss.GetComponent<ScrollRect>().content.gameObject, "Page" + i, Vector3.right * 640 * i);
+                sss.BGS[i] = Resources.Load<Sprite>("SkinBG" + i);   // a background per skin
             }
+            // The leaderboard's two lists: scores (mode 1) and wins (mode 2).
+            LeaderboardForm board = PrefabOf("Form/LeaderboardForm").GetComponent<LeaderboardForm>();
+            board.Rank1.rankType = GeneralLeaderList.RankType.Mode1;
+            board.Rank2.rankType = GeneralLeaderList.RankType.Mode2;
             GameObject lost = Prefab("LostConnect", typeof(Form));
             Put<ReconnectAnim>(lost, Vector3.zero);
 
