@@ -78,6 +78,11 @@ public class SkinTests : GameTest
         Do("swipe ShowSkinScroll -200");
         Assert.StartsWith("form ChooseSkinForm: [美食]", Shown());
         Assert.Equal("SkinBG1", form.SSS.BG1.sprite.name);
+        Assert.Equal(3, form.SSS.SD.transform.childCount);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(i == 1 ? "DotOn" : form.SSS.SD.sprite1.name, form.SSS.SD.transform.GetChild(i).GetComponent<Image>().sprite.name);
+        }
         Do("swipe ShowSkinScroll -10");
         Assert.StartsWith("form ChooseSkinForm: [美食]", Shown());
         Do("swipe ShowSkinScroll -400");
@@ -110,6 +115,7 @@ public class SkinTests : GameTest
         Assert.Contains("opponent ", Do("screen"));
         Assert.Equal("Skin/美食/grid", CellSprite());
         string ai = "Skin/" + AIControl.skinType + "/";
+        Assert.StartsWith(ai, AIPlan.Plans[0].blocks[0].GetComponent<Image>().overrideSprite.name);
         foreach (AIGrid g in AIGrid.Grids)
         {
             if (g != null)

@@ -322,6 +322,8 @@ namespace HexPlayer
                 Child(sss.GetComponent<ScrollRect>().content.gameObject, "Page" + i, Vector3.right * 640 * i);
                 sss.BGS[i] = Resources.Load<Sprite>("SkinBG" + i);   // a background per skin
             }
+            sss.SD.PREFAB.GetComponent<Image>().sprite = sss.SD.sprite1;   // a page dot, unlit
+            sss.SD.sprite2 = Resources.Load<Sprite>("DotOn");
             // The leaderboard's two lists: scores (mode 1) and wins (mode 2).
             LeaderboardForm board = PrefabOf("Form/LeaderboardForm").GetComponent<LeaderboardForm>();
             board.Rank1.rankType = GeneralLeaderList.RankType.Mode1;
