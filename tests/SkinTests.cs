@@ -66,6 +66,17 @@ public class SkinTests : GameTest
         Do("click ChooseSkinForm.Close");
         Do("click ChooseSkinForm.Create");
         Assert.StartsWith("form ChooseSkinForm: [美食] [已用]", Shown());
+
+        // Offline, a selection still takes effect here, without a message.
+        Do("net off");
+        Do("click ChooseSkinForm.Left");
+        Do("wait 0.5");
+        Do("click ChooseSkinForm.Buy");
+        string shown = Shown();
+        Assert.StartsWith("form ChooseSkinForm: [经典] [已用]", shown);
+        Assert.DoesNotContain("message:", shown);
+        Assert.Equal("Skin/经典/grid", CellSprite());
+        Assert.Equal(2, Account.SelectSkin);
     }
 
     [Fact]
