@@ -1,0 +1,240 @@
+// Mode 2, the 120 s match against the computer, played from the start screen through the Player.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using HexPlayer;
+using UnityEngine;
+using Xunit;
+
+public class Mode2Tests : GameTest
+{
+    /// <summary>Frames until the condition holds (at most the given game seconds).</summary>
+    bool Until(Func<bool> done, float seconds = 20)
+    {
+        for (float t = 0; t < seconds && !done(); t += Game.Frame)
+        {
+            Game.Run(Game.Frame);
+        }
+        return done();
+    }
+
+    static T Open<T>() where T : Component
+    {
+        return (T)Game.Newest(typeof(T));
+    }
+
+    /// <summary>From the start screen to the opponent shown, past matching and Ready/Go.</summary>
+    void StartMatch()
+    {
+        Do("click StartUI.Mode2");
+        Assert.True(Until(() => AIView.instance.isShow));
+    }
+
+    /// <summary>Drags the player's piece onto the first cells where it fits.</summary>
+    void Place()
+    {
+        int[,] n = Plan.Plans[0].node;
+        Grid g = Grid.Empty.FirstOrDefault(e => Enumerable.Range(1, n.GetLength(0) - 1).All(i =>
+            !Grid.OutIndex(e.X + n[i, 0], e.Y + n[i, 1]) && Grid.Grids[e.X + n[i, 0], e.Y + n[i, 1]] != null && Grid.Grids[e.X + n[i, 0], e.Y + n[i, 1]].empty));
+        Assert.Contains("placed", Do("drag 0 " + g.X + " " + g.Y));
+    }
+
+    static Tuple<int[,], string> Piece(int[,] node, Block[] blocks)
+    {
+        return Tuple.Create(node, blocks[0].blockType + " " + blocks[1].blockType);
+    }
+
+    [Fact]
+    public void MatchRunsToItsResultAndAgain()
+    {
+        Do("click StartUI.Mode2");
+        Assert.Contains("匹配中", Do("screen"));
+        Assert.True(Until(() => Open<ReadyGoForm>() != null && Open<ReadyGoForm>().Info.text == "Ready"));
+        Assert.True(Until(() => Open<ReadyGoForm>() != null && Open<ReadyGoForm>().Info.text == "Go!"));
+        Assert.True(Until(() => AIView.instance.isShow));
+        Assert.InRange(GameControl.residualTime, 119, 120);
+        Assert.NotEmpty(AIView.instance.name.text);
+        Assert.NotEmpty(AIView.instance.city.text);
+        Assert.NotEmpty(AIView.instance.distance.text);
+
+        // Both sides get the same pieces (shape and tiers) in the same order.
+        List<Tuple<int[,], string>> mine = new List<Tuple<int[,], string>>(), its = new List<Tuple<int[,], string>>();
+        HashSet<string> banners = new HashSet<string>();
+        while (Open<OverScoreForm>() == null)
+        {
+            if (mine.LastOrDefault()?.Item1 != Plan.Plans[0].node)
+            {
+                mine.Add(Piece(Plan.Plans[0].node, Plan.Plans[0].blocks));
+            }
+            if (its.LastOrDefault()?.Item1 != AIPlan.Plans[0].node)
+            {
+                its.Add(Piece(AIPlan.Plans[0].node, AIPlan.Plans[0].blocks));
+            }
+            foreach (CountDown c in UnityEngine.Object.FindObjectsOfType(typeof(CountDown)))
+            {
+                banners.Add(c.transform.parent.name + " " + c.Info.text);
+            }
+            if (EngineLoop.FrameCount % 60 == 0 && mine.Count < 6)
+            {
+                Place();
+            }
+            if (GameControl.residualTime < 1)
+            {
+                Global.Score = Global.AIScore + 500;
+            }
+            Game.Run(Game.Frame);
+        }
+        Assert.Equal(6, mine.Count);
+        Assert.True(its.Count > 6);
+        Assert.True(its.Take(6).SequenceEqual(mine));
+        Assert.True(Grid.Full.Count > 0 && AIGrid.Full.Count > 0);
+        Assert.Equal("0:00", AIView.instance.timeView.text);
+        Assert.Equal(new[] { "AICanvas 剩余时间：10s", "AICanvas 剩余时间：30s", "UICanvas 剩余时间：10s", "UICanvas 剩余时间：30s" }, banners.OrderBy(b => b));
+        Assert.False(Plan.HasMerge || AIPlan.HasMerge);
+
+        // A win: counted, recorded in the war files and on the server.
+        int score = Global.Score;
+        Do("wait 1");
+        Assert.True(GameControl.isWin);
+        Assert.Equal(1, Global.WinCount);
+        Assert.Equal(1, Global.SerialWin);
+        Assert.Equal(new[] { "win" }, Global.LoadWarRecord());
+        Assert.Equal(new[] { score.ToString() }, Global.LoadWarScore());
+        HexServer.Account a = Game.Server.Accounts[global::Player.LocalPlayer.accountid];
+        Assert.Equal(1, a.WinCount);
+        Assert.Equal(score, a.TimeScore);
+
+        // Another match; its aim comes from the saved score.
+        Do("wait 2");
+        Do("click OverScoreForm.CloseAndAgain");
+        Assert.NotNull(Open<ReadyGoForm>());
+        Assert.True(Until(() => !AIView.instance.isShow) && Until(() => AIView.instance.isShow));
+        Assert.Equal(0, Global.AIScore);
+        Assert.Empty(Grid.Full);
+        GameControl.residualTime = 60;
+        Assert.Equal((score + 50) * Mathf.Pow(0.5f, 1.1f) / 2, AIAnimation.instance.AidScore, 0);
+    }
+
+    [Theory]
+    [InlineData(true, 0, 50, true)]
+    [InlineData(true, 50, 0, false)]
+    [InlineData(false, 50, 0, true)]
+    public void StuckSideBehindEndsTheMatchEarly(bool player, int score, int aiScore, bool ends)
+    {
+        StartMatch();
+        if (player)
+        {
+            Grid.Empty.ToList().ForEach(g => g.SetSprite(Block.BlockType.one));
+            Plan.CheckOver();
+        }
+        else
+        {
+            AIGrid.Empty.ToList().ForEach(g => g.SetSprite(Block.BlockType.one));
+            AIPlan.CheckOver();
+        }
+        Global.Score = score;
+        Global.AIScore = aiScore;
+        Assert.Equal(player ? "UICanvas" : "AICanvas", FaildInfoForm.formList.Single().transform.parent.name);
+        Do("wait 1.5");
+        Assert.Equal(ends, Open<OverScoreForm>() != null);
+        if (ends)
+        {
+            Assert.True(GameControl.residualTime > 110);
+            Assert.Equal(new[] { player ? "lose" : "win" }, Global.LoadWarRecord());
+            Do("wait 2");
+            Do("click OverScoreForm.CloseAndCreate");
+            Do("wait 1");
+            Assert.NotNull(Open<StartUI>());
+            Assert.Empty(FaildInfoForm.formList);
+            Assert.False(AIView.instance.isShow);
+        }
+    }
+
+    [Fact]
+    public void DrawGoesToOvertimeThatClearsHalfOfEachBoard()
+    {
+        StartMatch();
+        AI.instance.Pause();
+        Do("wait 1");
+        Grid.Empty.Take(10).ToList().ForEach(g => g.SetSprite(Block.BlockType.one));
+        AIGrid.Empty.Take(10).ToList().ForEach(g => g.SetSprite(Block.BlockType.two));
+        int full = Grid.Full.Count, aiFull = AIGrid.Full.Count;
+        Global.Score = Global.AIScore = 40;
+        Assert.True(Until(() => Open<OverScoreForm>() != null, 125));
+        Do("wait 0.1");
+        Assert.Contains("比赛加时！", Do("screen"));
+        Assert.Equal(10, GameControl.residualTime);
+        Assert.True(Until(() => !GameControl.isOver, 3));
+        Assert.Equal(full - full / 2, Grid.Full.Count);
+        Assert.Equal(aiFull - aiFull / 2, AIGrid.Full.Count);
+        Assert.True(Until(() => Open<OverScoreForm>() == null, 1) && Until(() => Open<OverScoreForm>() != null, 11));
+        Do("wait 0.1");
+        Assert.Equal(2, Global.CompeteCount);
+    }
+
+    /// <summary>Tier per cell of the computer's board.</summary>
+    static string AIBoard()
+    {
+        return string.Concat(AIGrid.Grids.Cast<AIGrid>().Where(g => g != null).Select(g => (int)g.blockType));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TimeAwayIsTakenAndTheComputerCatchesUp(bool inCountdown)
+    {
+        Do("click StartUI.Mode2");
+        Assert.True(Until(() => Open<ReadyGoForm>() != null && Open<ReadyGoForm>().hasMatch));
+        if (!inCountdown)
+        {
+            Assert.True(Until(() => AIView.instance.isShow));
+            Do("wait 2");
+        }
+        float time = inCountdown ? 120 : GameControl.residualTime;
+        int ai = Global.AIScore;
+        string board = AIBoard();
+        Do("pause");
+        Do("wait 2.5");
+        Do("resume");
+        Assert.True(Until(() => AIView.instance.isShow && BackgroundRun.isRefresh, 3));
+        Assert.InRange(time - GameControl.residualTime, 2.5f, 4f);
+        Assert.True(Global.AIScore >= ai + 3);
+        Assert.NotEqual(board, AIBoard());
+    }
+
+    [Fact]
+    public void LostConnectionPausesTheComputerThatCatchesUpOnReconnect()
+    {
+        StartMatch();
+        Do("wait 2");
+        Do("net off");
+        Do("wait 1.2");
+        Assert.Contains("form Form: [正在重新连接", Do("screen"));
+        int ai = Global.AIScore;
+        string board = AIBoard();
+        Do("wait 1.5");
+        Assert.Equal(ai, Global.AIScore);
+        Assert.Equal(board, AIBoard());
+        Do("net on");
+        Do("wait 2");
+        string s = Do("screen");
+        Assert.Contains("message: 重新连接成功！", s);
+        Assert.DoesNotContain("正在重新连接", s);
+        Assert.True(Global.AIScore >= ai + 6);
+        board = AIBoard();
+        Do("wait 5");
+        Assert.NotEqual(board, AIBoard());
+    }
+
+    [Fact]
+    public void LostConnectionStopsMatching()
+    {
+        Do("click StartUI.Mode2");
+        Do("net off");
+        Do("wait 2");
+        string s = Do("screen");
+        Assert.Contains("message: 您的网络异常，已退出匹配", s);
+        Assert.Contains("form StartUI", s);
+        Assert.DoesNotContain("ReadyGoForm", s);
+    }
+}
