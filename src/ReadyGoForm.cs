@@ -84,6 +84,7 @@ public class ReadyGoForm : Form
     public override void Close()
     {
         base.Close();
+        hasMatch = false;
         StartUI.Create();
 
 

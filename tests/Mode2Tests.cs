@@ -226,15 +226,27 @@ public class Mode2Tests : GameTest
         Assert.NotEqual(board, AIBoard());
     }
 
-    [Fact]
-    public void LostConnectionStopsMatching()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LostConnectionStopsMatching(bool atGo)
     {
         Do("click StartUI.Mode2");
-        Do("net off");
+        if (atGo)
+        {
+            Assert.True(Until(() => ReadyGoForm.instance != null && ReadyGoForm.instance.hasMatch && ReadyGoForm.instance.readyTime < 0.5f));
+            Do("net off");
+            BackgroundRun.CheckInternetAndShowNote();
+        }
+        else
+        {
+            Do("net off");
+        }
         Do("wait 2");
         string s = Do("screen");
         Assert.Contains("message: 您的网络异常，已退出匹配", s);
         Assert.Contains("form StartUI", s);
         Assert.DoesNotContain("ReadyGoForm", s);
+        Assert.DoesNotContain("opponent", s);
     }
 }
