@@ -445,6 +445,7 @@ public class BackgroundRun : MonoBehaviour {
 						RefreshAIState(backRunTime);
 						Debug.Log("pause = " + pauseTime + " lost = " + lostConnectTime);
 						pauseTime = DateTime.Now.AddYears(999);
+						isRefresh = true;
 					}
 				}
 				LostConnect = false;

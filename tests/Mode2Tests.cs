@@ -202,8 +202,12 @@ public class Mode2Tests : GameTest
         Assert.NotEqual(board, AIBoard());
     }
 
-    [Fact]
-    public void LostConnectionPausesTheComputerThatCatchesUpOnReconnect()
+    /// <summary>Offline the computer stops; back online it catches up and plays on, also when the app was
+    /// away meanwhile, and the match still ends when time is up.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LostConnectionPausesTheComputerThatCatchesUpOnReconnect(bool away)
     {
         StartMatch();
         Do("wait 2");
@@ -212,7 +216,15 @@ public class Mode2Tests : GameTest
         Assert.Contains("form Form: [正在重新连接", Do("screen"));
         int ai = Global.AIScore;
         string board = AIBoard();
+        if (away)
+        {
+            Do("pause");
+        }
         Do("wait 1.5");
+        if (away)
+        {
+            Do("resume");
+        }
         Assert.Equal(ai, Global.AIScore);
         Assert.Equal(board, AIBoard());
         Do("net on");
@@ -224,6 +236,9 @@ public class Mode2Tests : GameTest
         board = AIBoard();
         Do("wait 5");
         Assert.NotEqual(board, AIBoard());
+        GameControl.residualTime = 1;
+        Do("wait 2");
+        Assert.NotNull(Open<OverScoreForm>());
     }
 
     [Theory]
