@@ -1,6 +1,7 @@
 // Mode 2, the 120 s match against the computer, played from the start screen through the Player.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using HexPlayer;
 using UnityEngine;
@@ -98,8 +99,8 @@ public class Mode2Tests : GameTest
         Assert.True(GameControl.isWin);
         Assert.Equal(1, Global.WinCount);
         Assert.Equal(1, Global.SerialWin);
-        Assert.Equal(new[] { "win" }, Global.LoadWarRecord());
-        Assert.Equal(new[] { score.ToString() }, Global.LoadWarScore());
+        Assert.Equal(new[] { "win" }, File.ReadAllLines(Path.Combine(Data, "WarRecordData.txt")));
+        Assert.Equal(new[] { score.ToString() }, File.ReadAllLines(Path.Combine(Data, "WarScoreData.txt")));
         HexServer.Account a = Game.Server.Accounts[global::Player.LocalPlayer.accountid];
         Assert.Equal(1, a.WinCount);
         Assert.Equal(score, a.TimeScore);
@@ -115,6 +116,8 @@ public class Mode2Tests : GameTest
         Assert.Equal((score + 50) * Mathf.Pow(0.5f, 1.1f) / 2, AIAnimation.instance.AidScore, 0);
     }
 
+    /// <summary>A side that can place nothing more (board filled, as Plan/AIPlan.CheckOver find it) ends the
+    /// match at once when it is behind: the player lost, or the computer beaten; ahead, the player plays on.</summary>
     [Theory]
     [InlineData(true, 0, 50, true)]
     [InlineData(true, 50, 0, false)]
@@ -153,6 +156,7 @@ public class Mode2Tests : GameTest
     [Fact]
     public void DrawGoesToOvertimeThatClearsHalfOfEachBoard()
     {
+        // The computer stops scoring, so time up finds both sides level.
         StartMatch();
         AI.instance.Pause();
         Do("wait 1");
@@ -178,6 +182,7 @@ public class Mode2Tests : GameTest
         return string.Concat(AIGrid.Grids.Cast<AIGrid>().Where(g => g != null).Select(g => (int)g.blockType));
     }
 
+    /// <summary>The app away for 2.5 s, in the match or in the Ready/Go countdown.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -241,6 +246,7 @@ public class Mode2Tests : GameTest
         Assert.NotNull(Open<OverScoreForm>());
     }
 
+    /// <summary>Offline while matching, or in the last moment of Ready/Go (the check of that second).</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
