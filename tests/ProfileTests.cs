@@ -33,7 +33,8 @@ public class ProfileTests : GameTest
     {
         string name = global::Player.LocalPlayer.nickname;
         UserInfoForm form = Open();
-        Assert.Contains("form UserInfoForm: [未知] [0] [1] [0] [0] [1] [0] {" + name + "} {0}", Do("screen"));
+        // The ranks in between depend on the other accounts on the server.
+        Assert.Matches(@"form UserInfoForm: \[未知\] .* \{" + name + @"\} \{0\}", Do("screen"));
         Assert.False(form.inputName.interactable);
 
         Do("click UserInfoForm.GoEditMode");
