@@ -13,13 +13,15 @@ public class LaunchTests : BoardTest
         Assert.Equal(id, Account.AccountId);
         Assert.Contains("form StartUI: [" + Account.Nickname + "]", Do("screen"));
         Assert.NotNull(CityManager.FindCity("北京"));
-        string udid = GetSystemInfo.GetIMEI();
-        Assert.Contains(Server.Reports, r => r["jsonString"].Contains("\"udid\":\"" + udid + "\"") && r["jsonString"].Contains("open_app"));
 
         Account.Gold = 250;
         int accounts = Server.Accounts.Count;
+        // Every test's start reports this machine's udid, so only this start's report is looked at.
+        Server.Reports.Clear();
         Game.Build();
         Do("wait 1");
+        string udid = GetSystemInfo.GetIMEI();
+        Assert.Contains(Server.Reports, r => r["jsonString"].Contains("\"udid\":\"" + udid + "\"") && r["jsonString"].Contains("open_app"));
         Assert.Equal(id, global::Player.LocalAccountID);
         Assert.Equal(accounts, Server.Accounts.Count);
         Assert.Equal(250, PlayerPrefs.GetInt("gold"));

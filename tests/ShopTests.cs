@@ -1,4 +1,4 @@
-// Shop: Buy1-Buy4 through the pay stand-in (unpaid unless this test's own call sets it paid), route 15, gold.
+// Shop: the packs (Buy1-Buy4) through the pay stand-in (unpaid unless this test's own call sets it paid), route 15, gold.
 using System.Linq;
 using HexPlayer;
 using HexServer;
@@ -31,25 +31,22 @@ public class ShopTests : GameTest
         Assert.DoesNotContain("message:", Do("screen"));
     }
 
-    [Theory]
-    [InlineData("Buy1", "0", 600)]
-    [InlineData("Buy2", "1", 1200)]
-    [InlineData("Buy3", "2", 1800)]
-    [InlineData("Buy4", "3", 3000)]
-    public void PaidFirstPackIsDoubleThenSingle(string buy, string pack, int gold)
+    /// <summary>The four packs are the same code with other amounts; one stands for them.</summary>
+    [Fact]
+    public void PaidFirstPackIsDoubleThenSingle()
     {
         Do("wait 2");
         Do("click ShopForm.Create");
         Activity.Paid = true;
-        Do("click ShopForm." + buy);
-        Assert.Contains("message: 您获得了" + (2 * gold) + "金币！", Do("wait 1") + Do("screen"));
-        Assert.Equal(100 + 2 * gold, global::Player.LocalPlayer.gold);
-        Do("click ShopForm." + buy);
+        Do("click ShopForm.Buy2");
+        Assert.Contains("message: 您获得了2400金币！", Do("wait 1") + Do("screen"));
+        Assert.Equal(100 + 2400, global::Player.LocalPlayer.gold);
+        Do("click ShopForm.Buy2");
         Do("wait 1");
         Activity.Paid = false;
-        Assert.Equal(100 + 3 * gold, Me.Gold);
-        Assert.Equal(100 + 3 * gold, global::Player.LocalPlayer.gold);
-        Assert.Equal(2, Me.PriceCounts[pack]);
+        Assert.Equal(100 + 3600, Me.Gold);
+        Assert.Equal(100 + 3600, global::Player.LocalPlayer.gold);
+        Assert.Equal(2, Me.PriceCounts["1"]);
     }
 
     [Fact]

@@ -85,6 +85,8 @@ public class SignInTests : GameTest
         Do("click LoginForm.LoginWX");
         Do("wait 0.5");
         Assert.Contains("form PlayerInfoForm: [" + global::Player.LocalPlayer.nickname + "] [0] [0]", Do("screen"));
+        // The server's request list is shared by all tests (SkinTests selects skin 2 too).
+        Game.Server.Requests.Clear();
         Do("click PlayerInfoForm.LoginWX");
         Do("click PlayerInfoForm.LoginQQ");
         Do("wait 0.5");

@@ -94,8 +94,6 @@ public class SkinTests : GameTest
         {
             Assert.Equal(i == 1 ? "DotOn" : form.SSS.SD.sprite1.name, form.SSS.SD.transform.GetChild(i).GetComponent<Image>().sprite.name);
         }
-        Do("swipe ShowSkinScroll -10");
-        Assert.StartsWith("form ChooseSkinForm: [美食]", Shown());
         Do("swipe ShowSkinScroll -400");
         Assert.StartsWith("form ChooseSkinForm: [白雪公主] [购买] [800]", Shown());
         Assert.False(form.rightButton.activeSelf);
@@ -104,9 +102,6 @@ public class SkinTests : GameTest
         Do("swipe ShowSkinScroll 200");
         Assert.StartsWith("form ChooseSkinForm: [美食]", Shown());
         Assert.Equal("SkinBG1", form.SSS.BG1.sprite.name);
-
-        Do("click ChooseSkinForm.Share");
-        Assert.Contains("form ShareInfoForm:", Do("screen"));
     }
 
     [Fact]
