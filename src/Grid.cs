@@ -34,13 +34,7 @@ public class Grid : MonoBehaviour
     /// Mode 1's board and score, kept as a text file like Global's war files: the score on the
     /// first line, then "X,Y,tier" for every full cell.
     /// </summary>
-    static string GridDataPath
-    {
-        get
-        {
-            return Application.persistentDataPath + "/GridData.txt";
-        }
-    }
+    static string GridDataPath = Application.persistentDataPath + "/GridData.txt";
 
     public int X;
     public int Y;
@@ -96,8 +90,8 @@ public class Grid : MonoBehaviour
             Global.MaxType = (int)type;
         }
 
-        // A tier-7 cell shows its star; only mode 1 lets it be tapped, and there the first one
-        // starts the star prompt.
+        // A tier-7 cell shows its star; only mode 1 lets it be tapped, and there NewPlayer.CreateStar
+        // prompts a tap on it until the first star has been tapped.
         if (type == Block.BlockType.seven)
         {
             this.bilinStar.gameObject.SetActive(true);

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Texts by key from Resources/language, one "key=text" a line; "\n" in a text is a line break.
-/// The table is read on the first Get.
+/// Texts by key from Resources/language, one "key=text" a line. The table is read on the first Get.
 /// </summary>
 public class LanguageManager
 {
@@ -19,7 +18,7 @@ public class LanguageManager
                 int i = line.IndexOf('=');
                 if (i > 0)
                 {
-                    Texts[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim().Replace("\\n", "\n");
+                    Texts[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
                 }
             }
         }

@@ -54,11 +54,10 @@ public class RubbishBin : MonoBehaviour
 
     /// <summary>
     /// The bin's button: a free use first, else one bought with gold while fewer than two were
-    /// bought; the server refuses when gold is short.
+    /// bought; else, or when the server refuses the gold, it says that gold is short.
     /// </summary>
     public void Click()
     {
-        GameControl.PlaySoundButton();
         if (BinCount > 0)
         {
             BinCount--;
@@ -81,7 +80,7 @@ public class RubbishBin : MonoBehaviour
         }
         else
         {
-            TagText.Create().Set("本局垃圾桶已用完");
+            TagText.Create().Set("唉，金币不够了，\r\n听说分享游戏或点击广告\r\n有金币奖励哦~");
         }
     }
 

@@ -30,7 +30,7 @@ public class RubbishBinTests : BoardTest
         Assert.Equal(40, Account.Gold);
         Assert.Equal(40, global::Player.LocalPlayer.gold);
         Assert.False(Throw());
-        Assert.Contains("message: 本局垃圾桶已用完", Do("screen"));
+        Assert.Contains("message: 唉，金币不够了", Do("screen"));
         Assert.Equal(40, Account.Gold);
     }
 
