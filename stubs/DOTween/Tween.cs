@@ -22,7 +22,6 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1;
         internal bool autoKill = true;
-        internal bool unscaled;
         internal TweenCallback onComplete;
         internal bool active = true;
         bool playing = true;
@@ -34,7 +33,7 @@ namespace DG.Tweening
         internal abstract void Startup();
         internal abstract void Apply(float t);
 
-        // Called once a frame with this tween's (scaled or unscaled) delta time.
+        // Called once a frame with the frame's delta time.
         internal void Update(float dt)
         {
             if (!active)
@@ -160,7 +159,7 @@ namespace DG.Tweening
     public abstract class Tweener : Tween
     {
         // As in DOTween, a value of another type than the tween's own is ignored. Rewinds the tween.
-        public abstract Tweener ChangeStartValue(object newStartValue, float newDuration = -1);
+        public abstract Tweener ChangeStartValue(object newStartValue);
     }
 
     internal sealed class TweenerCore<T> : Tweener
@@ -195,15 +194,13 @@ namespace DG.Tweening
             setter(lerp(start, end, t));
         }
 
-        public override Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
+        public override Tweener ChangeStartValue(object newStartValue)
         {
             if (newStartValue is T value)
             {
                 start = value;
                 hasStart = true;
             }
-            if (newDuration > 0)
-                duration = newDuration;
             Rewind();
             return this;
         }
@@ -231,7 +228,7 @@ namespace DG.Tweening
             {
                 try
                 {
-                    t.Update(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
+                    t.Update(Time.deltaTime);
                 }
                 catch (Exception e)
                 {
@@ -271,10 +268,9 @@ namespace DG.Tweening
             return t;
         }
 
-        // true: the tween runs on unscaled time (Time.timeScale does not slow it).
+        // true: the tween runs on unscaled time; Time.timeScale is always 1 here, so that is game time.
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
-            t.unscaled = isIndependentUpdate;
             return t;
         }
 

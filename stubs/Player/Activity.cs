@@ -19,8 +19,6 @@ namespace HexPlayer
         public static string ShareResult = "onResult";
         /// <summary>Answers of the sign-in dialogs: success / Complete, or cancel / Cancel.</summary>
         public static bool LoginCancelled;
-        public static string QQNickname = "QQ玩家";
-        public static string QQGender = "男";
 
         static int serial;
 
@@ -45,7 +43,6 @@ namespace HexPlayer
 
         static object Handle(string cls, string method, object[] args)
         {
-            args = args ?? new object[0];
             Calls.Add(method + "(" + string.Join(", ", Array.ConvertAll(args, a => a == null ? "null" : a.ToString())) + ")");
             if (cls != "currentActivity")
             {
@@ -60,8 +57,8 @@ namespace HexPlayer
                     Send("QQLoginResult", LoginCancelled ? "Cancel" : "Complete|{\"openid\":\"QQ" + Machine() + "\",\"access_token\":\"qqtoken" + (++serial) + "\",\"expires_in\":\"7776000\"}");
                     break;
                 case "getQQUserInfo":
-                    Send("QQUserInfoResult", "Complete|{\"nickname\":\"" + QQNickname + "\",\"gender\":\"" + QQGender
-                        + "\",\"figureurl_qq_1\":\"http://qzapp.qlogo.cn/qzapp/app/" + args[0] + "/40\"}");
+                    Send("QQUserInfoResult", "Complete|{\"nickname\":\"QQ玩家\",\"gender\":\"男\",\"figureurl_qq_1\":\"http://qzapp.qlogo.cn/qzapp/app/"
+                        + args[0] + "/40\"}");
                     break;
                 case "share":
                     Send("onResult", ShareResult);
@@ -80,37 +77,22 @@ namespace HexPlayer
                 case "copyText":
                     Clipboard = args.Length > 0 ? args[0] as string : null;
                     break;
+                case "getIMEI":
+                    // A hash that stays the same from one start to the next, as a device's IMEI does.
+                    return "86" + ((uint)Environment.MachineName.Aggregate(17, (h, c) => h * 31 + c)).ToString("D13").Substring(0, 13);
+                case "getDisplay":
+                    return Screen.width + "*" + Screen.height;
+                case "getBuildModel":
+                    return Environment.MachineName;
+                case "getBuildVersion":
+                    return Environment.OSVersion.Version.ToString();
             }
-            return DeviceInfo(method);
+            return null;
         }
 
         static string Machine()
         {
             return ((uint)Environment.MachineName.GetHashCode()).ToString("X8");
-        }
-
-        /// <summary>Device info from this machine, for whatever getter name the caller uses.</summary>
-        static object DeviceInfo(string method)
-        {
-            string m = method.ToLowerInvariant();
-            if (m.Contains("imei") || m.Contains("deviceid"))
-            {
-                // A hash that stays the same from one start to the next, as a device's IMEI does.
-                return "86" + ((uint)Environment.MachineName.Aggregate(17, (h, c) => h * 31 + c)).ToString("D13").Substring(0, 13);
-            }
-            if (m.Contains("display") || m.Contains("screen"))
-            {
-                return Screen.width + "*" + Screen.height;
-            }
-            if (m.Contains("model"))
-            {
-                return Environment.MachineName;
-            }
-            if (m.Contains("version") || m.Contains("release"))
-            {
-                return Environment.OSVersion.Version.ToString();
-            }
-            return null;
         }
     }
 }

@@ -111,7 +111,7 @@ namespace HexPlayer
 
         void Do(string line, StringBuilder o)
         {
-            if (line.Length == 0 || line.StartsWith("#"))
+            if (line.Length == 0)
             {
                 return;
             }
@@ -168,9 +168,6 @@ namespace HexPlayer
                     break;
                 case "screen":
                     o.Append(Screen());
-                    break;
-                case "help":
-                    o.AppendLine("wait S | click Type.Method [args] | set Type.field text | drag P X Y | tap P | swipe Type DX | pause | resume | quit | net off|on | restart | screen");
                     break;
                 default:
                     o.AppendLine("unknown command: " + w[0]);

@@ -62,14 +62,12 @@ namespace HexPlayer
 
         static RectTransform Rect(GameObject go)
         {
-            RectTransform rt = go.GetComponent<RectTransform>();
-            return rt != null ? rt : go.AddComponent<RectTransform>();
+            return (RectTransform)go.transform;
         }
 
         static GameObject Child(GameObject parent, string name, Vector3 local)
         {
             GameObject go = new GameObject(name);
-            Rect(go);
             if (parent != null)
             {
                 go.transform.SetParent(parent.transform, false);
@@ -206,7 +204,6 @@ namespace HexPlayer
         static GameObject Prefab(string path, Type script)
         {
             GameObject go = EngineLoop.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
-            Rect(go).sizeDelta = new Vector2(100, 100);
             if (script != null)
             {
                 Attach(go, script);

@@ -14,36 +14,21 @@ namespace UnityEngine
             return h == null ? null : h(className, method, args ?? new object[0]);
         }
 
-        internal static T Convert<T>(object value)
-        {
-            if (value == null) return default(T);
-            if (value is T t) return t;
-            if (typeof(T) == typeof(AndroidJavaObject) && value is string s) return (T)(object)new AndroidJavaObject(s, true);
-            if (typeof(T) == typeof(string)) return (T)(object)value.ToString();
-            return (T)System.Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
-        }
+        internal static T Convert<T>(object value) { return value is T t ? t : default(T); }
     }
 
     public class AndroidJavaObject : IDisposable
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-            AndroidJavaBridge.Call(className, "<init>", args);
-        }
-
-        internal AndroidJavaObject(string className, bool noInit) { this.className = className; }
+        internal AndroidJavaObject(string className) { this.className = className; }
 
         public void Call(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { AndroidJavaBridge.Call(className, methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, methodName, args)); }
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject) && fieldName == "currentActivity" && className == "com.unity3d.player.UnityPlayer")
-                return (T)(object)new AndroidJavaObject("currentActivity", true);
+                return (T)(object)new AndroidJavaObject("currentActivity");
             return AndroidJavaBridge.Convert<T>(AndroidJavaBridge.Call(className, fieldName, new object[0]));
         }
         public void Dispose() { }
@@ -51,6 +36,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true) { }
+        public AndroidJavaClass(string className) : base(className) { }
     }
 }

@@ -33,23 +33,16 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return EngineLoop.inFixed ? EngineLoop.fixedDeltaTime : EngineLoop.deltaTime; } }
-        public static float unscaledDeltaTime { get { return EngineLoop.unscaledDeltaTime; } }
         public static float fixedDeltaTime { get { return EngineLoop.fixedDeltaTime; } set { EngineLoop.fixedDeltaTime = value; } }
-        public static float time { get { return (float)EngineLoop.time; } }
-        public static float unscaledTime { get { return (float)EngineLoop.unscaledTime; } }
-        public static float timeScale { get { return EngineLoop.timeScale; } set { EngineLoop.timeScale = value; } }
-        public static int frameCount { get { return EngineLoop.FrameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message); }
-        public static void LogWarning(object message) { Write(message); }
         public static void LogError(object message) { Write(message); }
         public static void LogException(Exception exception)
         {
             Write(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
-            EngineLoop.RaiseException(exception);
         }
         static void Write(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
     }
@@ -61,9 +54,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -151,8 +143,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save()
+        static void Save()
         {
             string path = FilePath;
             File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(Values));
@@ -172,7 +163,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes { get { return data; } }
     }
 
     public static class Resources
@@ -180,7 +170,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        static string Folder { get { return Settings.Get("HEX_RESOURCES", () => Path.Combine(Settings.AppFolder, "Resources")); } }
+        static string Folder { get { return Path.Combine(Settings.AppFolder, "Resources"); } }
 
         /// <summary>Registers an asset (a prefab from EngineLoop.CreatePrefab, a Sprite, ...) at a Resources path.</summary>
         public static void Register(string path, Object asset) { registered[path] = asset; }

@@ -19,23 +19,19 @@ namespace UnityEngine
         internal static int suspend;
         static bool loading;
 
-        internal static double time, unscaledTime;
+        internal static double time;
         static double fixedAccum;
-        internal static float deltaTime, unscaledDeltaTime, timeScale = 1f, fixedDeltaTime = 0.02f;
+        internal static float deltaTime, fixedDeltaTime = 0.02f;
         internal static bool inFixed;
 
         /// <summary>Raised by Reset before the scene is dropped (DOTween kills its tweens here).</summary>
         public static event Action Resetting;
         /// <summary>Raised once a frame after the coroutines (DOTween advances its tweens here).</summary>
         public static event Action Tweening;
-        /// <summary>Raised for every exception logged through Debug.LogException (messages, coroutines).</summary>
-        public static event Action<Exception> Exceptions;
 
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; set; }
         public static Vector3 MousePosition { get; set; }
-
-        internal static void RaiseException(Exception e) { Exceptions?.Invoke(e); }
 
         public static void Reset()
         {
@@ -58,9 +54,8 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             Settings.Clear();
             Random.Reseed();
-            time = unscaledTime = fixedAccum = 0;
-            deltaTime = unscaledDeltaTime = 0f;
-            timeScale = 1f;
+            time = fixedAccum = 0;
+            deltaTime = 0f;
             fixedDeltaTime = 0.02f;
             FrameCount = 0;
             MousePosition = Vector3.zero;
@@ -68,7 +63,7 @@ namespace UnityEngine
             QuitRequested = false;
         }
 
-        public static GameObject CreatePrefab(string name) { return new GameObject(name, true, new RectTransform()); }
+        public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
 
         public static void BeginSceneLoad() { loading = true; }
         public static void EndSceneLoad()
@@ -96,10 +91,8 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             FrameCount++;
-            unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
-            unscaledTime += dt;
+            deltaTime = dt;
+            time += dt;
 
             for (int pass = 0; pass < 10 && startQueue.Count > 0; pass++)
             {
@@ -135,18 +128,14 @@ namespace UnityEngine
 
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.done || co.yieldFrame >= FrameCount || co.waitFor is WaitForEndOfFrame) continue;
+                if (co.done || co.yieldFrame >= FrameCount) continue;
                 if (co.waitFor is WaitForSeconds && time < co.until) continue;
-                if (co.waitFor is CustomYieldInstruction cy && cy.keepWaiting) continue;
+                if (co.waitFor is WWW www && !www.isDone) continue;
                 if (co.waitFor is Coroutine child && !child.done) continue;
                 Advance(co);
             }
 
             Tweening?.Invoke();
-            Broadcast("LateUpdate");
-
-            foreach (Coroutine co in coroutines.ToArray())
-                if (!co.done && co.waitFor is WaitForEndOfFrame) Advance(co);
 
             for (int pass = 0; pass < 10 && destroyQueue.Count > 0; pass++)
             {
@@ -344,7 +333,7 @@ namespace UnityEngine
             coroutines.Add(co);
             if (y is WaitForSeconds w) co.until = time + w.seconds;
             else if (y is Coroutine child) { if (!child.done) child.waiter = co; }
-            else if (y is IEnumerator e && !(y is CustomYieldInstruction))
+            else if (y is IEnumerator e)
             {
                 Coroutine nested = co.host.StartCoroutine(e);
                 co.waitFor = nested;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour, coroutines and yield instructions (WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction).
+// Stand-in for Unity's MonoBehaviour, coroutines and the WaitForSeconds yield instruction.
 using System;
 using System.Collections;
 
@@ -19,19 +19,9 @@ namespace UnityEngine
             EngineLoop.Advance(co);
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.host == this) EngineLoop.Stop(routine); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineLoop.coroutines.ToArray()) if (co.host == this && co.routine == routine) EngineLoop.Stop(co);
-        }
-        public void StopAllCoroutines() { EngineLoop.StopAll(this); }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour host;
         internal IEnumerator routine;
@@ -43,21 +33,9 @@ namespace UnityEngine
         internal Coroutine() { }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 }

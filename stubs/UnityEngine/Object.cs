@@ -15,13 +15,11 @@ namespace UnityEngine
         [NonSerialized] string objName;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return IsAlive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && destroyed); }
         public override int GetHashCode() { return id; }
 
         internal static bool IsAlive(Object o) { return (object)o != null && !o.destroyed; }
-        public static implicit operator bool(Object o) { return IsAlive(o); }
         public static bool operator ==(Object a, Object b)
         {
             bool an = !IsAlive(a), bn = !IsAlive(b);
@@ -44,14 +42,9 @@ namespace UnityEngine
             }
         }
         public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
         // Objects and components on active scene objects, in creation order of their objects.
         public static Object[] FindObjectsOfType(Type type)
@@ -65,7 +58,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
         public static T FindObjectOfType<T>() where T : Object { Object[] a = FindObjectsOfType(typeof(T)); return a.Length > 0 ? (T)a[0] : null; }
     }
 
@@ -77,21 +69,13 @@ namespace UnityEngine
         [NonSerialized] internal bool live;   // currently active in the scene (messages delivered)
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, new Type[0]) { }
-        public GameObject(string name, params Type[] components)
-        {
-            this.name = name;
-            AttachComponent(new RectTransform());   // every object carries a RectTransform here (the game is all UI)
-            EngineLoop.sceneObjects.Add(this);
-            EngineLoop.Refresh(this);
-            foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, false) { EngineLoop.Refresh(this); }
 
-        internal GameObject(string name, bool asset, Transform tr)
+        internal GameObject(string name, bool asset)
         {
             this.name = name;
             isAssetRoot = asset;
-            AttachComponent(tr);
+            AttachComponent(new RectTransform());   // every object carries a RectTransform here (the game is all UI)
             EngineLoop.sceneObjects.Add(this);
         }
 
@@ -106,9 +90,7 @@ namespace UnityEngine
 
         [NonSerialized] Transform transformValue;
         public Transform transform { get { return transformValue; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
 
         internal bool IsAsset { get { return transformValue.root.gameObject.isAssetRoot; } }
         public bool activeSelf { get { return activeSelfValue; } }
@@ -145,25 +127,14 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public T[] GetComponents<T>() { var l = new List<T>(); Collect(l, false, true, false); return l.ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { var l = GetComponentsInChildren<T>(includeInactive); return l.Length > 0 ? l[0] : default(T); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, true, includeInactive, true); return l.ToArray(); }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-                if (t.gameObject.activeInHierarchy || t.gameObject.IsAsset)
-                {
-                    T c = t.gameObject.GetComponent<T>();
-                    if (c != null && !(c is Object o && !IsAlive(o))) return c;
-                }
-            return default(T);
-        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive); return l.ToArray(); }
 
-        void Collect<T>(List<T> list, bool children, bool includeInactive, bool checkActive)
+        void Collect<T>(List<T> list, bool includeInactive)
         {
-            if (checkActive && !includeInactive && !activeInHierarchy && !IsAsset) return;
+            if (!includeInactive && !activeInHierarchy && !IsAsset) return;
             foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
-            if (children) foreach (Transform ch in transform.children.ToArray()) ch.gameObject.Collect(list, true, includeInactive, checkActive);
+            foreach (Transform ch in transform.children.ToArray()) ch.gameObject.Collect(list, includeInactive);
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -201,15 +172,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -230,7 +194,7 @@ namespace UnityEngine
     // Deep copy for Object.Instantiate: hierarchy, components, serialized fields; references inside the copy are remapped.
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -244,20 +208,7 @@ namespace UnityEngine
                 foreach (var kv in new List<KeyValuePair<object, object>>(map))
                     if (kv.Key is Component c) CopyFields(c, (Component)kv.Value, map);
                 copy.name = src.name + "(Clone)";
-                Transform t = copy.transform;
-                if (parent != null)
-                {
-                    if (worldSpace && position == null)
-                    {
-                        Vector3 p = src.transform.position, s = src.transform.lossyScale;
-                        Quaternion r = src.transform.rotation;
-                        t.SetParent(parent, false);
-                        t.position = p; t.rotation = r;
-                        t.SetLossyScale(s);
-                    }
-                    else t.SetParent(parent, false);
-                }
-                if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
+                if (position != null) { copy.transform.position = position.Value; copy.transform.rotation = rotation.Value; }
             }
             finally
             {
@@ -269,7 +220,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false, new RectTransform());
+            var go = new GameObject(src.name, false);
             var tr = go.transform;
             go.activeSelfValue = src.activeSelfValue;
             go.tag = src.tag;
@@ -333,7 +284,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), false);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], false);
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-            if (t.Assembly == typeof(Object).Assembly) return t.IsValueType || typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(t);
+            if (t.Assembly == typeof(Object).Assembly) return t.IsValueType;
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
         }
 

@@ -1,22 +1,13 @@
 // Stand-in for Unity's 2D physics queries: Physics2D.OverlapPoint over active, enabled Collider2Ds in world space.
-using System;
-
 namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
         internal virtual bool ContainsLocal(Vector2 p) { return false; }
         public bool OverlapPoint(Vector2 point)
         {
-            return enabled && gameObject.activeInHierarchy && ContainsLocal((Vector2)transform.InverseTransformPoint(point) - offset);
+            return enabled && gameObject.activeInHierarchy && ContainsLocal(transform.InverseTransformPoint(point));
         }
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-        internal override bool ContainsLocal(Vector2 p) { return Math.Abs(p.x) <= size.x / 2f && Math.Abs(p.y) <= size.y / 2f; }
     }
 
     public class CircleCollider2D : Collider2D

@@ -1,12 +1,8 @@
-// Stand-in for Unity's UnityEngine.SceneManagement: one scene, built by the Player; LoadScene asks the Player to rebuild it.
-using System;
-
+// Stand-in for Unity's UnityEngine.SceneManagement: src/ only imports it (`using UnityEngine.SceneManagement;`) and calls nothing in it.
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
+    // A namespace is only seen by the compiler once it holds a type, so this empty one keeps the using valid.
+    internal static class Placeholder
     {
-        /// <summary>Raised by LoadScene with the scene name; the Player rebuilds the scene.</summary>
-        public static event Action<string> LoadRequested;
-        public static void LoadScene(string sceneName) { LoadRequested?.Invoke(sceneName); }
     }
 }

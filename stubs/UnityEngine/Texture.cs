@@ -6,7 +6,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -20,8 +20,8 @@ namespace UnityEngine
         // Rows from the bottom up, as in Unity (GetPixel(0, 0) is the lower-left pixel).
         Color32[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
+        public Texture2D(int width, int height)
         {
             w = Math.Max(1, width);
             h = Math.Max(1, height);
@@ -77,18 +77,16 @@ namespace UnityEngine
                 return ms.ToArray();
             }
         }
-        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-        public byte[] EncodeToJPG(int quality)
+        public byte[] EncodeToJPG()
         {
             using (var ms = new MemoryStream())
             {
-                new ImageWriter().WriteJpg(TopDownRgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
+                new ImageWriter().WriteJpg(TopDownRgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, 75);
                 return ms.ToArray();
             }
         }
 
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)]; }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
+        void SetPixel(int x, int y, Color32 c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public void Apply() { }
 
         // Copies from RenderTexture.active (or the blank screen when none is active) into this texture at (destX, destY).
@@ -120,24 +118,22 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, name = texture.name };
         }
     }
 
-    // A camera render is a renderer here: it fills the target texture with the camera's background colour.
+    // A camera render is a renderer here: it fills the target texture with Unity's default background colour.
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public void Render()
         {
             RenderTexture t = targetTexture;
             if (t == null) return;
-            Color32 c = backgroundColor;
+            Color32 c = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
             for (int i = 0; i < t.pixels.Length; i++) t.pixels[i] = c;
         }
     }
@@ -146,18 +142,9 @@ namespace UnityEngine
     {
     }
 
-    // Holds its settings and what it was asked to play; nothing is heard.
+    // Nothing is heard.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool isPlaying { get; private set; }
-        public AudioClip LastPlayedOneShot { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { LastPlayedOneShot = c; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { LastPlayedOneShot = c; }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 }

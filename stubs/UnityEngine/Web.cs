@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW
     {
         static HttpClient client;
         static HttpClient Client
@@ -22,18 +22,15 @@ namespace UnityEngine
         }
 
         byte[] data = new byte[0];
-        public string url { get; private set; }
         public string error { get; private set; }
         // As in Unity, a request is not done in the frame it was made; its result is ready all the same.
         int doneFrame;
         public bool isDone { get { return EngineLoop.FrameCount > doneFrame; } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public override bool keepWaiting { get { return !isDone; } }
 
         // The GET runs to its end here (at most ~5 s), so the result is there before game time moves on.
         public WWW(string address)
         {
-            url = address;
             try
             {
                 var uri = new Uri(address);
@@ -78,7 +75,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return data; } }
         public string text
         {
             get
@@ -96,7 +92,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public void Dispose() { }
 
         // Form encoding as Unity does it: space as '+', other reserved bytes as lower-case %xx.
         public static string EscapeURL(string s)
