@@ -197,8 +197,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) return CloneAsset(original);
+            var src = (GameObject)original;   // the code instantiates GameObjects only
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             EngineLoop.suspend++;
             GameObject copy;
@@ -215,7 +214,7 @@ namespace UnityEngine
                 EngineLoop.suspend--;
             }
             EngineLoop.Refresh(copy);
-            return original is GameObject ? copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
@@ -239,14 +238,6 @@ namespace UnityEngine
                 cg.transform.SetParent(tr, false);
             }
             return go;
-        }
-
-        static Object CloneAsset(Object original)
-        {
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-            copy.name = original.name + "(Clone)";
-            return copy;
         }
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -294,7 +285,6 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (v is Object o) return map.TryGetValue(o, out object m) ? m : (Object.IsAlive(o) ? o : null);
-            if (v is Delegate d) return MapDelegate(d, map);
             if (v is Array a)
             {
                 Type et = t.GetElementType();
@@ -310,25 +300,12 @@ namespace UnityEngine
                 return nl;
             }
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
-            if (t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime)) return v;
             if (map.TryGetValue(v, out object done)) return done;
             object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             if (!t.IsValueType) map[v] = n;
             CopyFields(v, n, map);
             return n;
-        }
-
-        static Delegate MapDelegate(Delegate d, Dictionary<object, object> map)
-        {
-            Delegate result = null;
-            foreach (Delegate part in d.GetInvocationList())
-            {
-                Delegate p = part;
-                if (part.Target != null && map.TryGetValue(part.Target, out object nt)) p = Delegate.CreateDelegate(part.GetType(), nt, part.Method);
-                result = Delegate.Combine(result, p);
-            }
-            return result;
         }
     }
 
