@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -153,16 +152,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
-        internal TextAsset(byte[] bytes) { data = bytes; }
-        public string text
-        {
-            get
-            {
-                int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, skip, data.Length - skip);
-            }
-        }
+        internal TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 
     public static class Resources
@@ -172,7 +163,7 @@ namespace UnityEngine
 
         static string Folder { get { return Path.Combine(Settings.AppFolder, "Resources"); } }
 
-        /// <summary>Registers an asset (a prefab from EngineLoop.CreatePrefab, a Sprite, ...) at a Resources path.</summary>
+        /// <summary>Registers an asset (a prefab from EngineLoop.CreatePrefab) at a Resources path.</summary>
         public static void Register(string path, Object asset) { registered[path] = asset; }
 
         internal static void Clear()
@@ -182,19 +173,15 @@ namespace UnityEngine
             loaded.Clear();
         }
 
-        // A registered asset; else a file under the Resources folder (text as TextAsset, PNG/JPG as Sprite/Texture2D);
+        // A registered asset; else a text file under the Resources folder as TextAsset;
         // else a blank Sprite or AudioClip named by the path; else null.
         public static T Load<T>(string path) where T : Object
         {
             Type type = typeof(T);
-            if (registered.TryGetValue(path, out Object asset) && Object.IsAlive(asset))
-            {
-                if (asset is T t) return t;
-                if (asset is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent<T>();
-            }
+            if (registered.TryGetValue(path, out Object asset) && Object.IsAlive(asset) && asset is T t) return t;
             string key = type.FullName + ":" + path;
             if (loaded.TryGetValue(key, out Object cached)) return (T)cached;
-            Object result = FromFile(path, type);
+            Object result = type == typeof(TextAsset) ? FromFile(path) : null;
             if (result == null)
             {
                 if (type == typeof(Sprite)) result = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -206,23 +193,12 @@ namespace UnityEngine
             return (T)result;
         }
 
-        static Object FromFile(string path, Type type)
+        static TextAsset FromFile(string path)
         {
             string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
-            foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-            {
-                string ext = Path.GetExtension(file).ToLowerInvariant();
-                bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
-                if (image && (type == typeof(Sprite) || type == typeof(Texture2D)))
-                {
-                    var tex = new Texture2D(2, 2);
-                    tex.LoadImage(File.ReadAllBytes(file));
-                    return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
-                }
-                if (!image && ext != ".meta" && type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file));
-            }
-            return null;
+            string[] files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
+            return files.Length > 0 ? new TextAsset(File.ReadAllText(files[0])) : null;
         }
     }
 }

@@ -34,11 +34,6 @@ namespace UnityEngine
             try
             {
                 var uri = new Uri(address);
-                if (uri.IsFile)
-                {
-                    data = File.ReadAllBytes(uri.LocalPath);
-                    return;
-                }
                 string redirect = Settings.Get("HEX_WWW_REDIRECT", () => "");
                 var target = uri;
                 if (redirect.Length > 0)
@@ -75,14 +70,7 @@ namespace UnityEngine
             }
         }
 
-        public string text
-        {
-            get
-            {
-                int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, skip, data.Length - skip);
-            }
-        }
+        public string text { get { return Encoding.UTF8.GetString(data); } }
         public Texture2D texture
         {
             get
