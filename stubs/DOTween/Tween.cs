@@ -128,19 +128,8 @@ namespace DG.Tweening
             loop = 0;
         }
 
-        // With complete, the tween jumps to its end and calls OnComplete before dying.
-        public void Kill(bool complete = false)
+        public void Kill()
         {
-            if (!active)
-                return;
-            if (complete)
-            {
-                if (!started)
-                    Startup();
-                Apply(Eased(1));
-                active = false;
-                Fire(onComplete);
-            }
             active = false;
         }
 

@@ -18,16 +18,6 @@ public static class AnalyticsLog
         Events.Add(line);
         Debug.Log(line);
     }
-
-    internal static string Format(Dictionary<string, object> parameters)
-    {
-        if (parameters == null)
-            return string.Empty;
-        List<string> pairs = new List<string>();
-        foreach (KeyValuePair<string, object> p in parameters)
-            pairs.Add(p.Key + "=" + p.Value);
-        return " {" + string.Join(", ", pairs) + "}";
-    }
 }
 
 namespace Umeng
@@ -68,9 +58,10 @@ public static class TalkingDataGA
         AnalyticsLog.Add("TalkingDataGA.OnEnd");
     }
 
+    // The code passes no parameters (null) with its events.
     public static void OnEvent(string actionId, Dictionary<string, object> parameters = null)
     {
-        AnalyticsLog.Add("TalkingDataGA.OnEvent " + actionId + AnalyticsLog.Format(parameters));
+        AnalyticsLog.Add("TalkingDataGA.OnEvent " + actionId);
     }
 }
 

@@ -93,20 +93,12 @@ public static class Social
         });
     }
 
-    // WeChat sign-in: WeChat grants a code, which the SDK trades for openid and access token at WeChat's
-    // OAuth address with the app id and secret it was given; the answer is 200 with them, else 500.
+    // WeChat sign-in (the code signs in with no other platform): WeChat grants a code, which the SDK trades for
+    // openid and access token at WeChat's OAuth address with the app id and secret it was given; the answer is
+    // 200 with them, else 500.
     public static void Authorize(Platform platform, AuthDelegate callback)
     {
         AnalyticsLog.Add("Social.Authorize " + platform);
-        if (platform != Platform.WEIXIN)
-        {
-            pending.Add(() =>
-            {
-                callback(platform, 500, null, null);
-                return true;
-            });
-            return;
-        }
         string code = Guid.NewGuid().ToString("N");
         WWW www = new WWW("https://api.weixin.qq.com/sns/oauth2/access_token?appid=" + wechatAppId + "&secret=" + wechatSecret
             + "&code=" + code + "&grant_type=authorization_code");

@@ -77,7 +77,7 @@ namespace UnityEngine
             foreach (GameObject go in sceneObjects.ToArray()) Refresh(go);
         }
 
-        public static void Run(float seconds, float dt = 1f / 30)
+        public static void Run(float seconds, float dt)
         {
             double left = seconds;
             while (left > 1e-6)
@@ -147,9 +147,7 @@ namespace UnityEngine
                 if (kv.Key <= time) { delayedDestroys.Remove(kv); DestroyNow(kv.Value); }
         }
 
-        public static void SendApplicationMessage(string name) { SendApplicationMessage(name, null); }
-        public static void SendApplicationMessage(string name, bool arg) { SendApplicationMessage(name, (object)arg); }
-        static void SendApplicationMessage(string name, object arg)
+        public static void SendApplicationMessage(string name, object arg = null)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (!b.destroyed && b.enabledSent) Message(b, name, arg, out object r);

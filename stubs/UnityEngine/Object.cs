@@ -144,21 +144,8 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
-            string[] parts = name.Trim('/').Split('/');
-            bool rooted = name.StartsWith("/");
-            foreach (GameObject go in EngineLoop.sceneObjects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-                Transform t = go.transform;
-                bool ok = true;
-                for (int i = parts.Length - 2; i >= 0 && ok; i--)
-                {
-                    t = t.parent;
-                    ok = t != null && t.name == parts[i];
-                }
-                if (ok && (!rooted || t.parent == null)) return go;
-            }
+            foreach (GameObject go in EngineLoop.sceneObjects)
+                if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
             return null;
         }
     }
