@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        // Rows from the bottom up, as in Unity (GetPixel(0, 0) is the lower-left pixel).
+        // Rows from the bottom up, as in Unity (pixel (0, 0) is the lower-left one).
         Color32[] pixels;
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
