@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -33,23 +32,16 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return EngineLoop.inFixed ? EngineLoop.fixedDeltaTime : EngineLoop.deltaTime; } }
-        public static float unscaledDeltaTime { get { return EngineLoop.unscaledDeltaTime; } }
         public static float fixedDeltaTime { get { return EngineLoop.fixedDeltaTime; } set { EngineLoop.fixedDeltaTime = value; } }
-        public static float time { get { return (float)EngineLoop.time; } }
-        public static float unscaledTime { get { return (float)EngineLoop.unscaledTime; } }
-        public static float timeScale { get { return EngineLoop.timeScale; } set { EngineLoop.timeScale = value; } }
-        public static int frameCount { get { return EngineLoop.FrameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message); }
-        public static void LogWarning(object message) { Write(message); }
         public static void LogError(object message) { Write(message); }
         public static void LogException(Exception exception)
         {
             Write(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
-            EngineLoop.RaiseException(exception);
         }
         static void Write(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
     }
@@ -61,12 +53,11 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -151,8 +142,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save()
+        static void Save()
         {
             string path = FilePath;
             File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(Values));
@@ -162,17 +152,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
-        internal TextAsset(byte[] bytes) { data = bytes; }
-        public string text
-        {
-            get
-            {
-                int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, skip, data.Length - skip);
-            }
-        }
-        public byte[] bytes { get { return data; } }
+        internal TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 
     public static class Resources
@@ -180,9 +161,9 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        static string Folder { get { return Settings.Get("HEX_RESOURCES", () => Path.Combine(Settings.AppFolder, "Resources")); } }
+        static string Folder { get { return Path.Combine(Settings.AppFolder, "Resources"); } }
 
-        /// <summary>Registers an asset (a prefab from EngineLoop.CreatePrefab, a Sprite, ...) at a Resources path.</summary>
+        /// <summary>Registers an asset (a prefab from EngineLoop.CreatePrefab) at a Resources path.</summary>
         public static void Register(string path, Object asset) { registered[path] = asset; }
 
         internal static void Clear()
@@ -192,19 +173,15 @@ namespace UnityEngine
             loaded.Clear();
         }
 
-        // A registered asset; else a file under the Resources folder (text as TextAsset, PNG/JPG as Sprite/Texture2D);
+        // A registered asset; else a text file under the Resources folder as TextAsset;
         // else a blank Sprite or AudioClip named by the path; else null.
         public static T Load<T>(string path) where T : Object
         {
             Type type = typeof(T);
-            if (registered.TryGetValue(path, out Object asset) && Object.IsAlive(asset))
-            {
-                if (asset is T t) return t;
-                if (asset is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent<T>();
-            }
+            if (registered.TryGetValue(path, out Object asset) && Object.IsAlive(asset) && asset is T t) return t;
             string key = type.FullName + ":" + path;
             if (loaded.TryGetValue(key, out Object cached)) return (T)cached;
-            Object result = FromFile(path, type);
+            Object result = type == typeof(TextAsset) ? FromFile(path) : null;
             if (result == null)
             {
                 if (type == typeof(Sprite)) result = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -216,23 +193,12 @@ namespace UnityEngine
             return (T)result;
         }
 
-        static Object FromFile(string path, Type type)
+        static TextAsset FromFile(string path)
         {
             string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
-            foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-            {
-                string ext = Path.GetExtension(file).ToLowerInvariant();
-                bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
-                if (image && (type == typeof(Sprite) || type == typeof(Texture2D)))
-                {
-                    var tex = new Texture2D(2, 2);
-                    tex.LoadImage(File.ReadAllBytes(file));
-                    return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
-                }
-                if (!image && ext != ".meta" && type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file));
-            }
-            return null;
+            string[] files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
+            return files.Length > 0 ? new TextAsset(File.ReadAllText(files[0])) : null;
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW
     {
         static HttpClient client;
         static HttpClient Client
@@ -22,26 +22,18 @@ namespace UnityEngine
         }
 
         byte[] data = new byte[0];
-        public string url { get; private set; }
         public string error { get; private set; }
         // As in Unity, a request is not done in the frame it was made; its result is ready all the same.
         int doneFrame;
         public bool isDone { get { return EngineLoop.FrameCount > doneFrame; } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public override bool keepWaiting { get { return !isDone; } }
 
         // The GET runs to its end here (at most ~5 s), so the result is there before game time moves on.
         public WWW(string address)
         {
-            url = address;
             try
             {
                 var uri = new Uri(address);
-                if (uri.IsFile)
-                {
-                    data = File.ReadAllBytes(uri.LocalPath);
-                    return;
-                }
                 string redirect = Settings.Get("HEX_WWW_REDIRECT", () => "");
                 var target = uri;
                 if (redirect.Length > 0)
@@ -78,15 +70,7 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return data; } }
-        public string text
-        {
-            get
-            {
-                int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, skip, data.Length - skip);
-            }
-        }
+        public string text { get { return Encoding.UTF8.GetString(data); } }
         public Texture2D texture
         {
             get
@@ -96,7 +80,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public void Dispose() { }
 
         // Form encoding as Unity does it: space as '+', other reserved bytes as lower-case %xx.
         public static string EscapeURL(string s)
