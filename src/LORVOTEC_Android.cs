@@ -40,13 +40,13 @@ public class LORVOTEC_Android : MonoBehaviour {
 
 	public static void Share(string text,string url,Action cb)
 	{
-		if (GameControl.ModeType != 2)
+		if (GameControl.ModeType != 2 || !GameControl.isWin)
 		{
 			MySocial.Share("六角拼拼",text,Global.ShareImageName, url,cb);
 		}
 		else
 		{
-		    // In mode 2 the opponent's name and the win streak go in front of the share text, for
+		    // After a win in mode 2 the opponent's name and the win streak go in front of the share text, for
 		    // example "我击败了X,已连续击败3人" followed by a newline and the text.
 		    MySocial.Share("六角拼拼","我击败了"+AIView.instance.name.text+",已连续击败"+Global.SerialWin + "人\n"+text, Global.ShareImageName, url, cb);
 		}

@@ -61,7 +61,7 @@ public class ShareTests : GameTest
     }
 
     [Fact]
-    public void VersusShareNamesTheOpponentAndTheRewardDrops()
+    public void VersusShareAfterALossHasNoWinLineAndTheRewardDrops()
     {
         Do("wait 2");
         Me.PicShareCount = 1;
@@ -71,7 +71,9 @@ public class ShareTests : GameTest
         Assert.Contains("form OverScoreForm: [+20]", Do("screen"));
         Do("click OverScoreForm.Share");
         Do("wait 1");
-        Assert.Contains(Activity.Calls, c => c.StartsWith("setShareContent(4, 六角拼拼, 我击败了" + AIView.instance.name.text + ",已连续击败"));
+        // The computer won: the text has no win line.
+        string share = Assert.Single(Activity.Calls, c => c.StartsWith("setShareContent(4, 六角拼拼, "));
+        Assert.DoesNotContain("我击败了", share);
         Assert.Equal(120, Me.Gold);
         Assert.Equal(2, Me.PicShareCount);
     }

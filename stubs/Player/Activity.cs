@@ -19,6 +19,8 @@ namespace HexPlayer
         public static string ShareResult = "onResult";
         /// <summary>Answers of the sign-in dialogs: success / Complete, or cancel / Cancel.</summary>
         public static bool LoginCancelled;
+        /// <summary>Set by the Player's `cancel`: the next sign-in or share dialog answers as cancelled.</summary>
+        public static bool CancelNext;
 
         static int serial;
 
@@ -34,6 +36,7 @@ namespace HexPlayer
             Paid = false;
             ShareResult = "onResult";
             LoginCancelled = false;
+            CancelNext = false;
         }
 
         static void Send(string method, string arg)
@@ -44,6 +47,7 @@ namespace HexPlayer
         static object Handle(string cls, string method, object[] args)
         {
             Calls.Add(method + "(" + string.Join(", ", Array.ConvertAll(args, a => a == null ? "null" : a.ToString())) + ")");
+            Debug.Log("Activity." + Calls[Calls.Count - 1]);
             if (cls != "currentActivity")
             {
                 return null;
@@ -51,17 +55,18 @@ namespace HexPlayer
             switch (method)
             {
                 case "loginWX":
-                    Send("WXLoginResult", LoginCancelled ? "cancel" : "success|wxcode" + (++serial));
+                    // The code names this machine's WeChat user and differs per sign-in.
+                    Send("WXLoginResult", TakeCancel() || LoginCancelled ? "cancel" : "success|wx" + Machine().ToString("X8") + "-" + (++serial));
                     break;
                 case "loginQQ":
-                    Send("QQLoginResult", LoginCancelled ? "Cancel" : "Complete|{\"openid\":\"QQ" + Machine() + "\",\"access_token\":\"qqtoken" + (++serial) + "\",\"expires_in\":\"7776000\"}");
+                    Send("QQLoginResult", TakeCancel() || LoginCancelled ? "Cancel" : "Complete|{\"openid\":\"QQ" + Machine().ToString("X8") + "\",\"access_token\":\"qqtoken" + (++serial) + "\",\"expires_in\":\"7776000\"}");
                     break;
                 case "getQQUserInfo":
                     Send("QQUserInfoResult", "Complete|{\"nickname\":\"QQ玩家\",\"gender\":\"男\",\"figureurl_qq_1\":\"http://qzapp.qlogo.cn/qzapp/app/"
                         + args[0] + "/40\"}");
                     break;
                 case "share":
-                    Send("onResult", ShareResult);
+                    Send("onResult", TakeCancel() ? "onCancel" : ShareResult);
                     break;
                 case "ShowInsert":
                     if (args.Length > 0 && args[0] is bool && (bool)args[0])
@@ -78,8 +83,7 @@ namespace HexPlayer
                     Clipboard = args.Length > 0 ? args[0] as string : null;
                     break;
                 case "getIMEI":
-                    // A hash that stays the same from one start to the next, as a device's IMEI does.
-                    return "86" + ((uint)Environment.MachineName.Aggregate(17, (h, c) => h * 31 + c)).ToString("D13").Substring(0, 13);
+                    return "86" + Machine().ToString("D13").Substring(0, 13);
                 case "getDisplay":
                     return Screen.width + "*" + Screen.height;
                 case "getBuildModel":
@@ -90,9 +94,17 @@ namespace HexPlayer
             return null;
         }
 
-        static string Machine()
+        /// <summary>A hash of this machine that stays the same from one start to the next, as a device's IMEI does.</summary>
+        static uint Machine()
         {
-            return ((uint)Environment.MachineName.GetHashCode()).ToString("X8");
+            return (uint)Environment.MachineName.Aggregate(17, (h, c) => h * 31 + c);
+        }
+
+        static bool TakeCancel()
+        {
+            bool cancel = CancelNext;
+            CancelNext = false;
+            return cancel;
         }
     }
 }

@@ -149,6 +149,10 @@ namespace HexPlayer
                     EngineLoop.Step(Frame);
                     break;
                 case "quit":
+                    if (!Paused)
+                    {
+                        Do("pause", o);
+                    }
                     EngineLoop.SendApplicationMessage("OnApplicationQuit");
                     Quit = true;
                     break;
@@ -164,7 +168,15 @@ namespace HexPlayer
                     }
                     break;
                 case "restart":
+                    if (!Paused)
+                    {
+                        Do("pause", o);
+                    }
                     Build();
+                    break;
+                case "cancel":
+                    Activity.CancelNext = true;
+                    o.AppendLine("the next sign-in or share dialog answers cancelled");
                     break;
                 case "screen":
                     o.Append(Screen());
@@ -246,6 +258,11 @@ namespace HexPlayer
         {
             int dot = target.LastIndexOf('.');
             Type t = FindType(target.Substring(0, dot));
+            if (t == typeof(MySocial) || t == typeof(OrderManager))
+            {
+                o.AppendLine("refused: " + t.Name + " takes the Android side's answers, it is no button");
+                return;
+            }
             string name = target.Substring(dot + 1);
             MethodInfo m = t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
                 .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
