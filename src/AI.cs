@@ -66,7 +66,7 @@ public class AI : MonoBehaviour
 	private void Awake()
 	{
 		AI.instance = this;
-		AI.coroutineInstance = new GameObject("AICoroutine").AddComponent<MonoBehaviour>();
+		AI.coroutineInstance = new GameObject("AICoroutine").AddComponent<EffectTimer>();
 	}
 
 	private void Start()
@@ -106,7 +106,7 @@ public class AI : MonoBehaviour
 
 	/// <summary>
 	/// Mind2 chooses one target spot and hands it to AIAnimation; it never waits, so onMind is
-	/// cleared in the same frame it was set.
+	/// cleared in the same frame it was set. With no spot for the piece it does nothing.
 	/// </summary>
 	private IEnumerator Mind2()
 	{
@@ -114,6 +114,11 @@ public class AI : MonoBehaviour
 		GridIndex gi2 = null;
 		GridIndex gi3 = null;
 		this.targetPositionList.Clear();
+		if (this.EmptyIndexList.Count == 0)
+		{
+			this.onMind = false;
+			yield break;
+		}
 		bool isRotate = false;
 		int type = 0;
 		if (this.plan.node.GetLength(0) > 1)
@@ -659,6 +664,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 		x = x0 - 1;
@@ -666,6 +672,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 		x = x0;
@@ -673,6 +680,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 		x = x0;
@@ -680,6 +688,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 		x = x0 + 1;
@@ -687,6 +696,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 		x = x0 + 1;
@@ -694,6 +704,7 @@ public class AI : MonoBehaviour
 		if (!AIGrid.OutIndex(x, y) && AIGrid.Grids[x, y] != null && !AIGrid.Grids[x, y].empty && AIGrid.Grids[x, y].blockType == type && this.checkedGrid2.Find((AIGrid g) => g == AIGrid.Grids[x, y]) == null)
 		{
 			this.checkedGrid2.Add(AIGrid.Grids[x, y]);
+			n++;
 			this.getSameNum(x, y, type, ref n);
 		}
 	}
@@ -764,7 +775,7 @@ public class AI : MonoBehaviour
 		this.isPause = false;
 		if (AI.coroutineInstance == null)
 		{
-			AI.coroutineInstance = new GameObject("AICoroutine").AddComponent<MonoBehaviour>();
+			AI.coroutineInstance = new GameObject("AICoroutine").AddComponent<EffectTimer>();
 		}
 	}
 
@@ -780,7 +791,6 @@ public class AI : MonoBehaviour
 			UnityEngine.Object.DestroyImmediate(AI.coroutineInstance.gameObject);
 		}
 		this.dragPosition = this.zeroPosition;
-		this.plan.drag = false;
 		if (this.plan.drag)
 		{
 			this.plan.transform.localPosition = AIPlan.zeroPosition;

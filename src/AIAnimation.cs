@@ -482,6 +482,10 @@ public class AIAnimation : MonoBehaviour {
 			AI.instance.dragPosition = Vector3.Lerp(AI.instance.dragPosition, targetPosition, SetSpeed);
 			yield return 1;
 		}
-		AI.instance.onDrag = false;
+		// A piece that is to be turned goes on through TimesToTargetPos, which turns it.
+		if (rotate)
+			AI.coroutineInstance.StartCoroutine(TimesToTargetPos(targetPosition));
+		else
+			AI.instance.onDrag = false;
 	}
 }

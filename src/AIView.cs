@@ -38,10 +38,11 @@ public class AIView : MonoBehaviour
 
     /// <summary>
     /// Fades out over 0.6 s, then hides both the view and the opponent canvas; isShow turns false
-    /// only at the end.
+    /// only at the end. Each of Close and Show stops the other's fade first.
     /// </summary>
     public void Close()
     {
+        CG.DOKill();
         CG.alpha = 1;
         CG.DOFade(0, 0.6f).OnComplete(() =>
         {
@@ -60,6 +61,7 @@ public class AIView : MonoBehaviour
     {
         aiCanvas.SetActive(true);
         gameObject.SetActive(true);
+        CG.DOKill();
         CG.alpha = 0;
         CG.DOFade(1, 0.6f).OnComplete(() =>
         {

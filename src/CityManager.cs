@@ -24,7 +24,7 @@ public class CityManager : MonoBehaviour {
             CityInfo ci = new CityInfo();
             if (strs[0].Length < 5) {
                 ci.Name = strs[0];
-                ci.Loaction = new Vector2(float.Parse(strs[1]), float.Parse(strs[2]));
+                ci.Loaction = new Vector2(float.Parse(strs[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[2], System.Globalization.CultureInfo.InvariantCulture));
                 Citys.Add(ci);
             }
         }

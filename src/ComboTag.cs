@@ -37,7 +37,7 @@ public class ComboTag : MonoBehaviour
         {
             Info.text = "连击x" + count;
         }
-        tween = transform.DOScale(transform.localScale * 1.7f, 0.1f).OnComplete(()=> {
+        tween = transform.DOScale(Vector3.one * 1.7f, 0.1f).OnComplete(()=> {
             tween = transform.DOScale(Vector3.one, 0.2f).OnComplete(()=> {
                 Remove();
             });

@@ -34,8 +34,8 @@ public class DataManager : MonoBehaviour
         if (da.scorerank != null) p.scorerank = int.Parse(da.scorerank);
         if (da.wincountrank != null) p.wincountrank = int.Parse(da.wincountrank);
         if (da.route != null) p.route = int.Parse(da.route);
-        if (da.xpos != null) p.xpos = float.Parse(da.xpos);
-        if (da.ypos != null) p.ypos = float.Parse(da.ypos);
+        if (da.xpos != null) p.xpos = float.Parse(da.xpos, System.Globalization.CultureInfo.InvariantCulture);
+        if (da.ypos != null) p.ypos = float.Parse(da.ypos, System.Globalization.CultureInfo.InvariantCulture);
         if (da.skinlist != null) p.skinlist = int.Parse(da.skinlist);
         if (da.selectskin != null) p.selectskin = int.Parse(da.selectskin);
         if (da.picsharecount != null) p.picsharecount = int.Parse(da.picsharecount);
@@ -102,7 +102,10 @@ public class DataManager : MonoBehaviour
             }
         }
         Destroy(this.gameObject);
-        LoadingForm.Sub();
+        if (!url.Contains("route=3&") && !url.Contains("route=16&"))
+        {
+            LoadingForm.Sub();
+        }
     }
 
     public void RequestURL(string url)

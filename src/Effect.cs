@@ -111,7 +111,7 @@ public class Effect : MonoBehaviour {
 		e.image.overrideSprite = SkinManager.GetColorSprite(SkinManager.skinType, bt);
 		e.image.SetNativeSize ();
 
-		e.transform.DOScale(Vector3.one*2, 0.3f).ChangeStartValue(Vector3.one);
+		e.transform.DOScale(scale*2, 0.3f).ChangeStartValue(scale);
 
 		e.image.DOColor(Color.clear, 0.3f).ChangeStartValue(Color.white).OnComplete (()=>{
 			e.Remove();
@@ -163,9 +163,9 @@ public class Effect : MonoBehaviour {
         t1.PlayBackwards();
         t2.PlayBackwards();
         t3.PlayBackwards();
-        // Only the last layer shrinks fully before it is destroyed. The others are killed then
-        // destroyed 0.05s and 0.1s into the shrink.
-        t3.OnComplete(() => { Destroy(e3.gameObject); });
+        // Only the last layer shrinks fully before it is killed and destroyed. The others are killed
+        // then destroyed 0.05s and 0.1s into the shrink.
+        t3.OnRewind(() => { t3.Kill(); Destroy(e3.gameObject); });
 
 
         yield return new WaitForSeconds(0.05f);
@@ -206,7 +206,7 @@ public class Effect : MonoBehaviour {
         switch (SkinManager.skinType)
         {
             case SkinManager.SkinType.经典:
-                EffectTimer.Do(BombEffect(position, scale, null));
+                EffectTimer.Do(BombEffect(position, scale, mc.transform));
                 break;
             case SkinManager.SkinType.美食:
                 EffectTimer.Do(BombEffect(position, "baozibaozha"));
@@ -264,7 +264,6 @@ public class Effect : MonoBehaviour {
 
         GameObject go = Instantiate(PrefabManager.Load("xingguang"), start, Quaternion.Euler(rot)) as GameObject;
         go.transform.localPosition = start;
-        end = start;
 
         go.transform.DOMove(end, 0.66f).ChangeStartValue(start).OnComplete(() => { Destroy(go); });
     }

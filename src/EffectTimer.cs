@@ -21,6 +21,7 @@ public class EffectTimer : MonoBehaviour {
 	public static void EndAll () {
 		if (instance != null) {
 			Destroy(instance.gameObject);
+			instance = null;
 		}
 	}
 }

@@ -27,11 +27,12 @@ public class GeneralLeaderList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Scrolls to the bottom and rebuilds the list one row per frame. PlayerDataItems is static, so
-	/// all instances share it.
+	/// Scrolls to the bottom and rebuilds the list one row per frame, stopping an earlier rebuild.
+	/// PlayerDataItems is static, so all instances share it.
 	/// </summary>
 	public void Refresh(List<Player> lp)
 	{
+		StopAllCoroutines();
 		SR.verticalNormalizedPosition = 0;
 		foreach (PlayerDataItem item in PlayerDataItems)
 		{

@@ -565,7 +565,7 @@ public class Global : MonoBehaviour {
 
     public static string GetJokeString()
     {
-        return string.Format(JokeString[UnityEngine.Random.Range(0, JokeString.Length)],"1","2");
+        return string.Format(JokeString[UnityEngine.Random.Range(0, JokeString.Length)],string.Empty,"1","2");
     }
 
     public static string GetJokeString2()

@@ -152,14 +152,15 @@ public class LORVOTEC : MonoBehaviour
     {
         if(availableVideo != null)
         {
-            // The analytics handler is appended to the stored action, so it runs after the
-            // platform play call within the same invocation.
-            availableVideo += () =>
+            // The analytics handler is appended to a copy of the stored action, so it runs once,
+            // after the platform play call within the same invocation.
+            System.Action play = availableVideo;
+            play += () =>
             {
                 Umeng.Analytics.Event("CompletedPlayVIDEO");
                 TalkingDataGA.OnEvent("CompletedPlayVIDEO", null);
             };
-            availableVideo();
+            play();
         }
     }
 

@@ -521,7 +521,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
                     DestroyImmediate(ShakeCoroutine.gameObject);
                 // The coroutine runs on its own GameObject, so it keeps going whatever happens to
                 // this piece.
-                ShakeCoroutine = new GameObject().AddComponent<MonoBehaviour>();
+                ShakeCoroutine = new GameObject().AddComponent<EffectTimer>();
                 ShakeCoroutine.StartCoroutine(shake());
             }
             else

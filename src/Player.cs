@@ -653,7 +653,8 @@ public class Player
                 yield return www;
                 if (www.error == null)
                 {
-                    this.headImage = Sprite.Create(www.texture, new Rect(0f, 0f, (float)www.texture.width, (float)www.texture.height), Vector2.zero);
+                    Texture2D texture = www.texture;
+                    this.headImage = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), Vector2.zero);
                     SpriteManager.Set(headurl, this.headImage);
                 }
             }

@@ -38,11 +38,11 @@ public class PlayerInfoForm : Form
 
     public void LoginWX()
     {
-        DataManager.RequestBuySkin("2", "0", null);
+        LoginManager.LoginWX(GetLoginData);
     }
     public void LoginQQ()
     {
-        DataManager.RequestSelectSkin("2", null);
+        LoginManager.LoginQQ(GetLoginData);
     }
 
     void GetLoginData(DataArgs da)

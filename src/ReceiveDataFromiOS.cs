@@ -122,8 +122,8 @@ public class ReceiveDataFromiOS : MonoBehaviour
     {
         IOSSDK.IsDuoReady(new IOSSDK.IsDuoDelegate((string stCode) =>
         {
-            // Code "1" reports true and code "2" reports false. Code "3" and any other code never
-            // call cb, so a caller waiting on cb gets no answer.
+            // Code "1" reports true, codes "2" and "3" (no ads available) report false. Any other
+            // code never calls cb.
             if (stCode == "1")
             {
                 Debug.Log("ADS is ready");
@@ -138,6 +138,8 @@ public class ReceiveDataFromiOS : MonoBehaviour
             }
             else if (stCode == "3")
             {
+                if (cb != null)
+                    cb(false);
                 Debug.Log("No ads Available");
             }
         }));

@@ -102,11 +102,12 @@ public class TipGridControl : MonoBehaviour
                 t1.PlayBackwards();
                 t2.PlayBackwards();
                 t3.PlayBackwards();
-                // The last piece is destroyed when its reverse tween completes; the other two are
-                // killed and destroyed on timers, and the null checks cover pieces that were
-                // destroyed elsewhere.
-                t3.OnComplete(() =>
+                // The last piece is killed and destroyed when its reverse tween is back at its start;
+                // the other two are killed and destroyed on timers, and the null checks cover pieces
+                // that were destroyed elsewhere.
+                t3.OnRewind(() =>
                 {
+                    t3.Kill();
                     Destroy(e3.gameObject);
                 });
                 yield return new WaitForSeconds(0.05f);

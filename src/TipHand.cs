@@ -43,8 +43,8 @@ public class TipHand : MonoBehaviour
             moveTween.Kill();
         if (scaleTween != null)
             scaleTween.Kill();
-        // The loop parameter is ignored, so the move always repeats indefinitely.
-        moveTween = transform.DOMove(end, time).ChangeStartValue(start).SetLoops(-1);
+        // With loop the move repeats indefinitely, otherwise it plays once.
+        moveTween = transform.DOMove(end, time).ChangeStartValue(start).SetLoops(loop ? -1 : 1);
     }
 
     public void DoClick(Vector3 position,float time)

@@ -63,10 +63,11 @@ public class UserInfoForm : Form
 		mask.enabled = false;
 
 		// isStart is true only during the first CompleteEdit from Start, so opening the form never
-		// sends an edit; int.Parse throws if the age field is empty or non-numeric.
+		// sends an edit; an empty or non-numeric age field keeps the age as it was.
 		if (!isStart)
 		{
-			Player.LocalPlayer.EditInfo(inputName.text, genderType, int.Parse(inputAge.text),
+			int age;
+			Player.LocalPlayer.EditInfo(inputName.text, genderType, int.TryParse(inputAge.text, out age) ? age : Player.LocalPlayer.age,
 			(bool success) => {
 				Refresh();
 				if(StartUI.instance != null)

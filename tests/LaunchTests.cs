@@ -1,4 +1,5 @@
 // The app start through the Player's scene: login by route 16, the stored player, cities, the BI report, offline.
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,37 @@ public class LaunchTests : BoardTest
         Assert.Equal(accounts, Server.Accounts.Count);
         Assert.Equal(250, PlayerPrefs.GetInt("gold"));
         Assert.Equal(250, global::Player.LocalPlayer.gold);
+    }
+
+    /// <summary>Where the device writes a decimal comma, the cities and the player's place still read as written.</summary>
+    [Fact]
+    public void PositionsAreReadTheSameWhateverTheDevicesNumberFormat()
+    {
+        Do("wait 1");
+        Account.XPos = 116.41f;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Game.Build();
+            Do("wait 1");
+            Assert.Equal(new Vector2(116.41f, 39.90f), CityManager.FindCity("北京").Loaction);
+            Assert.Equal(116.41f, global::Player.LocalPlayer.xpos);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void AScoreUpdateLeavesTheLoadingOfAnotherRequestShown()
+    {
+        Do("wait 1");
+        LoadingForm.Add();
+        DataManager.RequestRefreshScore("5", null, null, null);
+        Do("wait 0.5");
+        Assert.True(LoadingForm.instance != null);
     }
 
     [Fact]

@@ -137,6 +137,27 @@ public class Mode1Tests : BoardTest
         Assert.Equal(1, Tier(0, 3));
     }
 
+    [Fact]
+    public void InTheSnowWhiteSkinTheMergedTilesSendTheirStarLightToTheMergeCell()
+    {
+        Mode1();
+        global::Player.LocalPlayer.selectskin = 4;
+        Cell(3, 4, 1);
+        Cell(3, 8, 1);
+        Piece(1);
+        Do("drag 0 3 6");
+        GameObject[] lights = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == "xingguang(Clone)").ToArray();
+        Assert.Equal(2, lights.Length);
+        Vector3 cell = Grid.Grids[3, 6].transform.position;
+        Vector3[] from = lights.Select(l => l.transform.position).ToArray();
+        Do("wait 0.3");
+        for (int i = 0; i < 2; i++)
+        {
+            Vector3 moved = lights[i].transform.position - from[i], toCell = cell - from[i];
+            Assert.True(moved.x * toCell.x + moved.y * toCell.y > 0);
+        }
+    }
+
     [Theory]
     [InlineData("disabled")]
     [InlineData("full")]

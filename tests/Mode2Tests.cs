@@ -176,6 +176,76 @@ public class Mode2Tests : GameTest
         Assert.Equal(2, Global.CompeteCount);
     }
 
+    [Fact]
+    public void TheOpponentShownRightAfterItWasClosedStaysShown()
+    {
+        StartMatch();
+        AIView.instance.Close();
+        AIView.instance.Show();
+        Do("wait 1");
+        Assert.True(AIView.instance.isShow && AIView.instance.gameObject.activeSelf && AIView.instance.aiCanvas.activeSelf);
+    }
+
+    /// <summary>Layers of a blast stay on the canvas it was made for while the other board makes an effect.</summary>
+    [Fact]
+    public void ABlastStaysOnItsCanvas()
+    {
+        StartMatch();
+        AI.instance.Pause();
+        Effect.Create3(Grid.Grids[3, 6].transform.position, Vector3.one * 1.5f, UICanvas.instance);
+        Effect.Create2(Block.BlockType.one, AIGrid.Grids[3, 6].transform.position, AICanvas.instance);
+        Do("wait 0.15");
+        Assert.Single(AICanvas.instance.GetComponentsInChildren<Effect>());
+        Assert.Equal(3, UICanvas.instance.GetComponentsInChildren<Effect>().Length);
+    }
+
+    /// <summary>A piece the computer chose to place turned is turned before it is dropped, whichever way
+    /// its hand takes there (straight, by hover points, or by a detour to think).</summary>
+    [Fact]
+    public void TheComputerTurnsAPieceItChoseToPlaceTurned()
+    {
+        StartMatch();
+        // Ahead of its aim and with a filled board, the computer takes the roundabout ways.
+        Global.AIScore = 10000;
+        AIGrid.Empty.Where(g => g.X == 0 || g.X == 6).ToList().ForEach(g => g.SetSprite((Block.BlockType)(1 + g.Y % 3)));
+        Vector3 target = (AIGrid.Grids[3, 4].transform.position + AIGrid.Grids[3, 6].transform.position) / 2;
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.True(Until(() => !AI.instance.onDrag));
+            PlanInfo piece = new PlanInfo { node = Plan.GetPlanType(0) };
+            piece.blockTypes[0] = Block.BlockType.one;
+            piece.blockTypes[1] = Block.BlockType.two;
+            GameControl.playerPlans.Enqueue(piece);
+            AIPlan plan = AIPlan.Plans[0];
+            plan.Reflash();
+            AI.instance.Refresh(plan);
+            bool turned = plan.blocks[0] == plan.norblocks[1], atDrop = turned;
+            AIAnimation.instance.putPointShift(new List<Vector3> { target }, plan, AI.instance.zeroPosition, true);
+            while (AI.instance.onDrag)
+            {
+                atDrop = plan.blocks[0] == plan.norblocks[1];
+                Game.Run(Game.Frame);
+            }
+            Assert.NotEqual(turned, atDrop);
+        }
+    }
+
+    /// <summary>A think with no spot for the piece (the board filled, as a catch-up can leave it) does
+    /// nothing, and the computer plays on once a spot opens.</summary>
+    [Fact]
+    public void TheComputerPlaysOnAfterAThinkWithNoSpotForItsPiece()
+    {
+        StartMatch();
+        Assert.True(Until(() => !AI.instance.onDrag));
+        AIGrid.Empty.ToList().ForEach(g => g.SetSprite((Block.BlockType)(1 + g.Y % 3)));
+        AI.instance.Refresh(AIPlan.Plans[0]);
+        AI.instance.Run();
+        Do("wait 2");
+        AIGrid.Full.ToList().ForEach(g => g.SetSprite(Block.BlockType.none));
+        AI.instance.Refresh(AIPlan.Plans[0]);
+        Assert.True(Until(() => AI.instance.onDrag, 3));
+    }
+
     /// <summary>Tier per cell of the computer's board.</summary>
     static string AIBoard()
     {

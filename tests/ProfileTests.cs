@@ -61,6 +61,15 @@ public class ProfileTests : GameTest
         Assert.Contains("{小明} {12}", s);
         Assert.True(form.editObj.activeSelf && !form.inputName.interactable);
         Assert.Equal("1", Sex(form));
+
+        // An age that is no number keeps the age; the rest of the edit is saved.
+        Do("click UserInfoForm.GoEditMode");
+        Do("set UserInfoForm.inputName 小红");
+        Do("set UserInfoForm.inputAge 十二");
+        Do("click UserInfoForm.CompleteEdit");
+        Do("wait 0.5");
+        Assert.Equal(new object[] { "小红", 12 }, new object[] { Account.Nickname, Account.Age });
+        Assert.Contains("{小红} {12}", Do("screen"));
     }
 
     [Theory]

@@ -1,5 +1,5 @@
 // Sign-in: UserLoginForm's WeChat and QQ sign-in through the Android activity stand-in, the WeChat
-// OAuth stand-in and the server's link (route 2); LoginForm, PlayerInfoForm and RankForm.
+// OAuth stand-in and the server's link (route 2); LoginForm, PlayerInfoForm (its sign-in buttons too) and RankForm.
 using System.Linq;
 using HexPlayer;
 using HexServer;
@@ -85,13 +85,17 @@ public class SignInTests : GameTest
         Do("click LoginForm.LoginWX");
         Do("wait 0.5");
         Assert.Contains("form PlayerInfoForm: [" + global::Player.LocalPlayer.nickname + "] [0] [0]", Do("screen"));
-        // The server's request list is shared by all tests (SkinTests selects skin 2 too).
-        Game.Server.Requests.Clear();
-        Do("click PlayerInfoForm.LoginWX");
-        Do("click PlayerInfoForm.LoginQQ");
-        Do("wait 0.5");
-        Assert.Contains(Game.Server.Requests, r => r.Contains("route=11&") && r.EndsWith("&skinid=2&gold=0"));
-        Assert.Contains(Game.Server.Requests, r => r.Contains("route=12&") && r.EndsWith("&skinid=2"));
+        // Its buttons sign in: the user is linked on the server and the form shows the new name.
+        foreach (string button in new[] { "LoginWX", "LoginQQ" })
+        {
+            Game.Server.Requests.Clear();
+            Do("click PlayerInfoForm." + button);
+            Do("wait 1");
+            Assert.True(Asked("2"));
+            Assert.False(Asked("11") || Asked("12"));
+            Assert.Equal(button == "LoginWX" ? global::Player.LoginType.WX : global::Player.LoginType.QQ, LoginManager.loginType);
+            Assert.Contains("form PlayerInfoForm: [" + global::Player.LocalPlayer.nickname + "]", Do("screen"));
+        }
 
         Game.Server.Requests.Clear();
         Do("click PrefabManager.New RankForm");

@@ -69,6 +69,9 @@ public class TutorialTests : BoardTest
         Assert.Equal(Block.BlockType.none, TipGrid.Grids[1, 2].blockType);
         Do("wait 1");
         Assert.Equal(Block.BlockType.seven, TipGrid.Grids[1, 2].blockType);
+        // Two more rounds of the demo, each with its blast: none of the blast's layers is left behind.
+        Do("wait 3.8");
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Effect)));
         // Only the first seven prompts.
         Assert.False(NewPlayer.fristStar);
         Cell(0, 3, 7);

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extensions (DOMove, DOScale, DOScaleY, DORotateQuaternion, DOFade, DOColor):
+// Stand-in for DOTween's shortcut extensions (DOMove, DOScale, DOScaleY, DORotateQuaternion, DOFade, DOColor, DOKill):
 // each makes a tween of that value from its current value (or ChangeStartValue's) to the end value.
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +60,12 @@ namespace DG.Tweening
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             return new TweenerCore<Color>(target, () => target.color, v => target.color = v, endValue, duration, Lerp);
+        }
+
+        // Kills the tweens of this target without completing them; returns how many.
+        public static int DOKill(this Component target)
+        {
+            return TweenManager.Kill(target);
         }
     }
 }

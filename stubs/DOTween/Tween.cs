@@ -23,6 +23,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal bool autoKill = true;
         internal TweenCallback onComplete;
+        internal TweenCallback onRewind;
         internal bool active = true;
         bool playing = true;
         bool backwards;
@@ -77,9 +78,12 @@ namespace DG.Tweening
                 }
                 if (position <= 0)
                 {
-                    // Back at its start: the tween is rewound and pauses (no OnComplete).
+                    // Back at its start: the tween is rewound and pauses (OnRewind, no OnComplete).
                     position = 0;
                     playing = false;
+                    Apply(Eased(0));
+                    Fire(onRewind);
+                    return;
                 }
             }
             Apply(Eased(duration > 0 ? position / duration : 1));
@@ -228,6 +232,20 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            int n = 0;
+            foreach (Tween t in tweens)
+            {
+                if (t.active && t.target == target)
+                {
+                    t.active = false;
+                    n++;
+                }
+            }
+            return n;
+        }
+
         static void KillAll()
         {
             foreach (Tween t in tweens)
@@ -266,6 +284,12 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
+            return t;
+        }
+
+        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onRewind = action;
             return t;
         }
     }

@@ -19,6 +19,11 @@ namespace UnityEngine
             EngineLoop.Advance(co);
             return co;
         }
+
+        public void StopAllCoroutines()
+        {
+            EngineLoop.StopAll(this);
+        }
     }
 
     public sealed class Coroutine
