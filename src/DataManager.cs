@@ -50,7 +50,8 @@ public class DataManager : MonoBehaviour
 
     IEnumerator requestURL(string url)
     {
-        if (!url.Contains("route=3&") && !url.Contains("route=16&"))
+        bool showLoading = !url.Contains("route=3&") && !url.Contains("route=16&");
+        if (showLoading)
         {
             Debug.Log(url);
             LoadingForm.Add();
@@ -102,7 +103,7 @@ public class DataManager : MonoBehaviour
             }
         }
         Destroy(this.gameObject);
-        if (!url.Contains("route=3&") && !url.Contains("route=16&"))
+        if (showLoading)
         {
             LoadingForm.Sub();
         }
