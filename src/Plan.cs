@@ -47,7 +47,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
         norblocks = new Block[2];
         for (int i = 0; i < 2; i++)
         {
-            blocks[i] = (Instantiate(Block.PREFAB) as GameObject).GetComponent<Block>();
+            blocks[i] = Instantiate(Block.PREFAB).GetComponent<Block>();
             blocks[i].transform.SetParent(this.transform, false);
             blocks[i].plan = this;
             norblocks[i] = blocks[i];
@@ -252,7 +252,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
         }
         for (int i = 0; i < 2; i++)
         {
-            blocks[i].SetType((Block.BlockType)(RandomBlockType() + 0));
+            blocks[i].SetType((Block.BlockType)RandomBlockType());
         }
         // The shape is drawn after the types so the versus branch below can replace both.
         node = RandomPlanType();
@@ -388,35 +388,35 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
 
                                                 tx = Grid.Empty[0].X - 1;
                                                 ty = Grid.Empty[0].Y - 1;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
                                                 tx = Grid.Empty[0].X - 1;
                                                 ty = Grid.Empty[0].Y + 1;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
                                                 tx = Grid.Empty[0].X;
                                                 ty = Grid.Empty[0].Y - 2;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
                                                 tx = Grid.Empty[0].X;
                                                 ty = Grid.Empty[0].Y + 2;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
                                                 tx = Grid.Empty[0].X + 1;
                                                 ty = Grid.Empty[0].Y - 1;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
                                                 tx = Grid.Empty[0].X + 1;
                                                 ty = Grid.Empty[0].Y + 1;
-                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == (jj + 0))
+                                                if (!Grid.OutIndex(tx, ty) && Grid.Grids[tx, ty] != null && !Grid.Grids[tx, ty].empty && (int)Grid.Grids[tx, ty].blockType == jj)
                                                     count++;
 
                                                 Debug.Log("jj = " + jj + " count = " + count);
                                                 if (count > 1)
                                                 {
                                                     bo = false;
-                                                    blocks[0].SetType((Block.BlockType)(jj + 0));
-                                                    blocks[1].SetType((Block.BlockType)(jj + 0));
+                                                    blocks[0].SetType((Block.BlockType)jj);
+                                                    blocks[1].SetType((Block.BlockType)jj);
                                                     break;
                                                 }
                                             }
@@ -771,7 +771,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
             int s = count * (int)sbt;
             Block.BlockType bt = sbt + 1;
             // A tier past 7 cannot merge further, so this side's loop stops after the explosion.
-            if (bt > (Block.BlockType)7)
+            if (bt > Block.BlockType.seven)
             {
                 if (merge)
                     mergeA = false;
@@ -796,7 +796,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
                 Player.LocalPlayer.popstar += count;
                 Global.PopStarOneShot += count;
                 g.SetSprite(Block.BlockType.none);
-                Effect.Create3(g.transform.position, Vector3.one * 1.5f,(MyCanvas)UICanvas.instance);
+                Effect.Create3(g.transform.position, Vector3.one * 1.5f,UICanvas.instance);
                 GameControl.PlaySoundBomb();
                 switch (SkinManager.skinType)
                 {
