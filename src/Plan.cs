@@ -737,7 +737,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
     /// the top tier is passed, and that ends the loop in CheckMerge. Both flag updates happen
     /// before the first yield.
     /// </summary>
-    IEnumerator checkMerge(Grid g, bool merge)
+    IEnumerator checkMerge(Grid g, bool sideA)
     {
         Grid.tempSame.Clear();
         g.FindSame();
@@ -773,7 +773,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
             // A tier past 7 cannot merge further, so this side's loop stops after the explosion.
             if (bt > Block.BlockType.seven)
             {
-                if (merge)
+                if (sideA)
                     mergeA = false;
                 else
                     mergeB = false;
@@ -878,7 +878,7 @@ public class Plan : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IDra
         }
         else
         {
-            if (merge)
+            if (sideA)
                 mergeA = false;
             else
                 mergeB = false;
