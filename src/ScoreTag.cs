@@ -16,7 +16,7 @@ public class ScoreTag : MonoBehaviour
 
     public static void Create(Vector3 position, string text)
     {
-        ScoreTag st = (Instantiate(PREFAB) as GameObject).GetComponent<ScoreTag>();
+        ScoreTag st = Instantiate(PREFAB).GetComponent<ScoreTag>();
         st.GetComponent<Text>().text = text;
         st.transform.position = position;
         // Rises 60 canvas units over 0.8 s while it fades.

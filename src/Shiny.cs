@@ -20,11 +20,11 @@ public class Shiny : MonoBehaviour
         for (; ; )
         {
             yield return new WaitForSeconds(0.5f);
-            GameObject go = UnityEngine.Object.Instantiate(this.quanquan) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(this.quanquan);
             go.transform.SetParent(base.transform, false);
             go.SetActive(true);
             go.transform.SetAsLastSibling();
-            go.transform.localScale = Vector3.one * 1f;
+            go.transform.localScale = Vector3.one;
             go.transform.DOScale(Vector3.one * 1.2f, 0.8f);
             // Each ring destroys itself when its fade ends, so copies do not pile up.
             go.GetComponent<CanvasGroup>().DOFade(0f, 0.8f).OnComplete(delegate

@@ -26,7 +26,7 @@ public class TagText : MonoBehaviour
 
     public static TagText Create()
     {
-        return (Instantiate(PREFAB) as GameObject).GetComponent<TagText>();
+        return Instantiate(PREFAB).GetComponent<TagText>();
     }
 
     /// <summary>
