@@ -51,7 +51,7 @@ public class TipGrid : MonoBehaviour
     /// </summary>
     public static bool OutIndex(int x, int y)
     {
-        return (x < 0 || x > Grids.GetLength(0) - 1 || y < 0 || y > Grids.GetLength(1) - 1)  ? true : false;
+        return (x < 0 || x > Grids.GetLength(0) - 1 || y < 0 || y > Grids.GetLength(1) - 1);
     }
 
     /// <summary>
