@@ -247,19 +247,19 @@ public class Effect : MonoBehaviour {
 
         float dis = Vector3.Distance(start, end);
 
-        Vector3 raw = (end - start).normalized;
+        Vector3 dir = (end - start).normalized;
         Vector3 rot = new Vector3(0, 0, Mathf.Atan2(end.y - start.y, end.x - start.x) * Mathf.Rad2Deg - 90);
 
         // With dis 100 and blockWidth 40, end moves out to 108 and start becomes 36.
-        end += raw * blockWidth * 0.2f;
+        end += dir * blockWidth * 0.2f;
 
         if (dis > blockWidth)
         {
-            start = end - raw * (dis - blockWidth) - raw * blockWidth * 0.3f;
+            start = end - dir * (dis - blockWidth) - dir * blockWidth * 0.3f;
         }
         else
         {
-            start = end - raw * blockWidth * 0.3f;
+            start = end - dir * blockWidth * 0.3f;
         }
 
         GameObject go = Instantiate(PrefabManager.Load("xingguang"), start, Quaternion.Euler(rot)) as GameObject;
