@@ -111,8 +111,8 @@ public class AI : MonoBehaviour
 	private IEnumerator Mind2()
 	{
 		GridIndex gi = null;
-		GridIndex gi2 = null;
-		GridIndex gi3 = null;
+		GridIndex upright = null;
+		GridIndex rotated = null;
 		this.targetPositionList.Clear();
 		if (this.EmptyIndexList.Count == 0)
 		{
@@ -134,19 +134,19 @@ public class AI : MonoBehaviour
 				this.CopyEmpty(this.EmptyType2);
 				this.GetPriorityList(this.EmptyType2);
 				this.plan.RotateData();
-				gi2 = this.GetPriority(this.EmptyType1, this.Level * 0.1f);
-				gi3 = this.GetPriority(this.EmptyType2, this.Level * 0.1f);
+				upright = this.GetPriority(this.EmptyType1, this.Level * 0.1f);
+				rotated = this.GetPriority(this.EmptyType2, this.Level * 0.1f);
 				// Rotation is chosen only when the upright spot has not joined a group (below 100)
 				// and the rotated spot scores more than 1.5 times as much, e.g. 10 upright against
 				// 16 rotated.
-				if (gi2.Priority < 100 && (float)gi2.Priority * 1.5f < (float)gi3.Priority)
+				if (upright.Priority < 100 && (float)upright.Priority * 1.5f < (float)rotated.Priority)
 				{
 					isRotate = true;
-					gi = gi3;
+					gi = rotated;
 				}
 				else
 				{
-					gi = gi2;
+					gi = upright;
 				}
 			}
 			else
@@ -177,8 +177,8 @@ public class AI : MonoBehaviour
 	private IEnumerator Mind()
 	{
 		GridIndex gi = null;
-		GridIndex GI = null;
-		GridIndex gi2 = null;
+		GridIndex upright = null;
+		GridIndex rotated = null;
 		this.targetPositionList.Clear();
 		if (this.plan.node.GetLength(0) > 1)
 		{
@@ -186,10 +186,10 @@ public class AI : MonoBehaviour
 			{
 				this.CopyEmpty(this.EmptyType1);
 				this.GetPriorityList(this.EmptyType1);
-				GI = this.GetPriority(this.EmptyType1, this.Level * 0.1f);
-				if (AIGrid.Full.Count < 9 || (float)GI.Priority > 100f)
+				upright = this.GetPriority(this.EmptyType1, this.Level * 0.1f);
+				if (AIGrid.Full.Count < 9 || (float)upright.Priority > 100f)
 				{
-					gi = GI;
+					gi = upright;
 					if (UnityEngine.Random.Range(0, 3) > 0)
 					{
 						yield return new WaitForSeconds(0.1f + UnityEngine.Random.value * 0.2f);
@@ -210,7 +210,7 @@ public class AI : MonoBehaviour
 					yield return new WaitForSeconds(0.25f);
 					this.CopyEmpty(this.EmptyType2);
 					this.GetPriorityList(this.EmptyType2);
-					gi2 = this.GetPriority(this.EmptyType2, this.Level * 0.1f);
+					rotated = this.GetPriority(this.EmptyType2, this.Level * 0.1f);
 					if (this.targetPositionList.Count > 0)
 					{
 						this.isTry = true;
@@ -220,13 +220,13 @@ public class AI : MonoBehaviour
 							yield return 1;
 						}
 					}
-					if (GI.Priority > gi2.Priority)
+					if (upright.Priority > rotated.Priority)
 					{
-						gi = GI;
+						gi = upright;
 						this.plan.Rotate();
 						yield return new WaitForSeconds(0.25f);
 					}
-					else if (gi2.Priority < 100)
+					else if (rotated.Priority < 100)
 					{
 						if (this.useRubbishBin())
 						{
@@ -237,11 +237,11 @@ public class AI : MonoBehaviour
 							this.Refresh(this.plan);
 							yield break;
 						}
-						gi = gi2;
+						gi = rotated;
 					}
 					else
 					{
-						gi = gi2;
+						gi = rotated;
 					}
 				}
 			}
@@ -484,28 +484,28 @@ public class AI : MonoBehaviour
 			}
 			else
 			{
-				foreach (GridIndex gi2 in list)
+				foreach (GridIndex gi in list)
 				{
 					// Num starts at 1 for a same-coloured pair because the pair itself already
 					// forms a group of two.
-					gi2.Num = 1;
+					gi.Num = 1;
 					this.checkedGrid.Clear();
-					this.checkSameNum(gi2, gi2.X, gi2.Y, this.plan.blocks[0].blockType);
-					this.checkSameNum(gi2, gi2.X + this.plan.node[1, 0], gi2.Y + this.plan.node[1, 1], this.plan.blocks[0].blockType);
-					if (gi2.Num > 1)
+					this.checkSameNum(gi, gi.X, gi.Y, this.plan.blocks[0].blockType);
+					this.checkSameNum(gi, gi.X + this.plan.node[1, 0], gi.Y + this.plan.node[1, 1], this.plan.blocks[0].blockType);
+					if (gi.Num > 1)
 					{
-						gi2.Priority += (int)this.plan.blocks[0].blockType;
+						gi.Priority += (int)this.plan.blocks[0].blockType;
 					}
 				}
 			}
 		}
 		else
 		{
-			foreach (GridIndex gi3 in list)
+			foreach (GridIndex gi in list)
 			{
-				gi3.Num = 0;
+				gi.Num = 0;
 				this.checkedGrid.Clear();
-				this.checkSameNum(gi3, gi3.X, gi3.Y, this.plan.blocks[0].blockType);
+				this.checkSameNum(gi, gi.X, gi.Y, this.plan.blocks[0].blockType);
 			}
 		}
 	}
@@ -762,9 +762,9 @@ public class AI : MonoBehaviour
 			AIGrid.Grids[index.X, index.Y].SetColor(Block.BlockType.seven);
 		}
 		yield return new WaitForSeconds(2f);
-		foreach (GridIndex index2 in this.EmptyIndexList)
+		foreach (GridIndex index in this.EmptyIndexList)
 		{
-			AIGrid.Grids[index2.X, index2.Y].SetColor(Block.BlockType.none);
+			AIGrid.Grids[index.X, index.Y].SetColor(Block.BlockType.none);
 		}
 		yield break;
 	}
