@@ -75,7 +75,7 @@ public class AIPlan : MonoBehaviour
         norblocks = new Block[2];
         for (int i = 0; i < 2; i++)
         {
-            blocks[i] = (Instantiate(Block.PREFAB) as GameObject).GetComponent<Block>();
+            blocks[i] = Instantiate(Block.PREFAB).GetComponent<Block>();
             blocks[i].transform.SetParent(transform, false);
             blocks[i].isAI = true;
 
@@ -198,7 +198,7 @@ public class AIPlan : MonoBehaviour
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    blocks[i].SetType((Block.BlockType)(0 + RandomBlockType()));
+                    blocks[i].SetType((Block.BlockType)RandomBlockType());
                 }
                 node = RandomPlanType();
 
@@ -213,7 +213,7 @@ public class AIPlan : MonoBehaviour
         {
             for (int i = 0; i < 2; i++)
             {
-                blocks[i].SetType((Block.BlockType)(0 + RandomBlockType()));
+                blocks[i].SetType((Block.BlockType)RandomBlockType());
             }
             node = RandomPlanType();
         }
@@ -527,8 +527,8 @@ public class AIPlan : MonoBehaviour
 
             yield return new WaitForSeconds(0.3f);
 
-            int num = count * (int)bt;
-            Global.AddAIScore(num);
+            int score = count * (int)bt;
+            Global.AddAIScore(score);
             // bt is bumped past its old value; previous keeps the old one for the seven check.
             Block.BlockType previous = bt++;
             if (previous < Block.BlockType.seven)
@@ -548,14 +548,14 @@ public class AIPlan : MonoBehaviour
                 g.SetSprite(Block.BlockType.none);
                 Effect.Create3(g.transform.position, Vector3.one * 1.5f, AICanvas.instance);
                 yield return new WaitForSeconds(0.1f);
-                num = 0;
+                score = 0;
 
                 ///左上
                 int tx = g.X - 1; int ty = g.Y - 1; int countNum = 0;
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
@@ -564,7 +564,7 @@ public class AIPlan : MonoBehaviour
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
@@ -573,7 +573,7 @@ public class AIPlan : MonoBehaviour
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
@@ -582,7 +582,7 @@ public class AIPlan : MonoBehaviour
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
@@ -591,7 +591,7 @@ public class AIPlan : MonoBehaviour
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
@@ -600,14 +600,14 @@ public class AIPlan : MonoBehaviour
                 if (!AIGrid.OutIndex(tx, ty) && AIGrid.Grids[tx, ty] != null && !AIGrid.Grids[tx, ty].empty)
                 {
                     countNum = (int)AIGrid.Grids[tx, ty].blockType * 2;
-                    num += countNum;
+                    score += countNum;
                     Effect.Create2(AIGrid.Grids[tx, ty].blockType, AIGrid.Grids[tx, ty].transform.position, AICanvas.instance);
                     AIGrid.Grids[tx, ty].SetSprite(Block.BlockType.none);
                 }
 
-                if (num > 0)
+                if (score > 0)
                 {
-                    Global.AddAIScore(num);
+                    Global.AddAIScore(score);
                 }
             }
         }
