@@ -104,16 +104,16 @@ public class AIAnimation : MonoBehaviour {
 	public void setReferScore()
 	{
 		referScore = 350;
-		List<string> refScore = Global.LoadWarScore();
-		if (refScore != null && refScore.Count > 0)
+		List<string> warScores = Global.LoadWarScore();
+		if (warScores != null && warScores.Count > 0)
 		{
 			int refscore = 0;
-			for (int i = 0; i < refScore.Count; i++)
+			for (int i = 0; i < warScores.Count; i++)
 			{
-				refscore += int.Parse(refScore[i]);
+				refscore += int.Parse(warScores[i]);
 			}
 			// Integer division, so the average is truncated.
-			refscore = refscore / refScore.Count;
+			refscore = refscore / warScores.Count;
 			referScore = refscore;
 		}
 		referScore = referScore + 50;
