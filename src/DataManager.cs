@@ -62,8 +62,7 @@ public class DataManager : MonoBehaviour
         while (!isTimeOut && !www.isDone)
         {
             yield return 1; //协程挂起
-            float a;
-            if (((a = (time -= Time.deltaTime))) < 0){
+            if ((time -= Time.deltaTime) < 0){
                 isTimeOut = true;  
             }
         }
