@@ -654,7 +654,7 @@ public class Player
                 if (www.error == null)
                 {
                     Texture2D texture = www.texture;
-                    this.headImage = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), Vector2.zero);
+                    this.headImage = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
                     SpriteManager.Set(headurl, this.headImage);
                 }
             }
