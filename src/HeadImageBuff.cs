@@ -43,17 +43,17 @@ public class HeadImageBuff : MonoBehaviour
     {
         Texture2D t2d = null;
         headima = headima.Replace("/", string.Empty).Replace(":", string.Empty).Replace(".", string.Empty);
-        string url = basePath + headima;
+        string path = basePath + headima;
         // PNG is tried before JPG; returns null when neither is cached.
-        if (File.Exists(url + ".png"))
+        if (File.Exists(path + ".png"))
         {
             t2d = new Texture2D(0, 0);
-            t2d.LoadImage(File.ReadAllBytes(url + ".png"));
+            t2d.LoadImage(File.ReadAllBytes(path + ".png"));
         }
-        else if (File.Exists(url + ".jpg"))
+        else if (File.Exists(path + ".jpg"))
         {
             t2d = new Texture2D(0, 0);
-            t2d.LoadImage(File.ReadAllBytes(url + ".jpg"));
+            t2d.LoadImage(File.ReadAllBytes(path + ".jpg"));
         }
         return t2d;
     }

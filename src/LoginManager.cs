@@ -58,9 +58,9 @@ public class LoginManager : MonoBehaviour
 
     public static void GetWXUserInfo(string access_token, string openid)
     {
-        string GetTokenUrl = "https://api.weixin.qq.com/sns/userinfo?access_token=" + access_token + "&openid=" + openid;
+        string GetUserInfoUrl = "https://api.weixin.qq.com/sns/userinfo?access_token=" + access_token + "&openid=" + openid;
         LoginManager dm = CreateRequest();
-        dm.StartCoroutine(dm.getWXUserInfo(GetTokenUrl));
+        dm.StartCoroutine(dm.getWXUserInfo(GetUserInfoUrl));
     }
 
     IEnumerator getWXUserInfo(string url)
