@@ -24,7 +24,7 @@ public class OverInfoForm : Form
     private void Start()
     {
         cg.alpha = 0;
-        cg.DOFade(1, 1.2f).ChangeStartValue((Color)Color.clear).OnComplete(delegate () {
+        cg.DOFade(1, 1.2f).ChangeStartValue(Color.clear).OnComplete(delegate () {
             // The retry prompt appears 1.8 s after Start: a 1.2 s fade plus a 0.6 s wait.
             EffectTimer.Do(delay());
         });
@@ -37,7 +37,7 @@ public class OverInfoForm : Form
 
     public override void Close()
     {
-        cg.DOFade(0, 1.2f).ChangeStartValue((Color)Color.white).OnComplete(delegate () {
+        cg.DOFade(0, 1.2f).ChangeStartValue(Color.white).OnComplete(delegate () {
             // The form closes only after the fade-out ends.
             base.Close();
         });

@@ -29,6 +29,6 @@ public class PrefabManager
     /// </summary>
     public static GameObject New(string path)
     {
-        return Object.Instantiate(Load(path)) as GameObject;
+        return Object.Instantiate(Load(path));
     }
 }

@@ -17,7 +17,7 @@ public class ScrollDot : MonoBehaviour
         }
         for (int j = 0; j < n; j++)
         {
-            ((GameObject)UnityEngine.Object.Instantiate(this.PREFAB)).transform.SetParent(base.transform, false);
+            UnityEngine.Object.Instantiate(this.PREFAB).transform.SetParent(base.transform, false);
         }
         this.SetIndex(i);
     }

@@ -104,7 +104,7 @@ public class ShowSkinScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
     {
         get
         {
-            return 1f / (float)(this.SR.content.childCount - 1);
+            return 1f / (this.SR.content.childCount - 1);
         }
     }
 

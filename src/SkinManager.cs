@@ -60,31 +60,31 @@ public class SkinManager : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            blockSprite[i, 0] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)(0 + i) + "/grid");
+            blockSprite[i, 0] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)i + "/grid");
             for (int j = 1; j < 8; j++)
             {
                 effectSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
                 {
                     "Skin/",
-                    (SkinManager.SkinType)(0 + i),
+                    (SkinManager.SkinType)i,
                     "/",
-                    (Block.BlockType)(0 + j),
+                    (Block.BlockType)j,
                     "2"
                 }));
                 colorSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
                 {
                     "Skin/",
-                    (SkinManager.SkinType)(0 + i),
+                    (SkinManager.SkinType)i,
                     "/",
-                    (Block.BlockType)(0 + j),
+                    (Block.BlockType)j,
                     "1"
                 }));
                 blockSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
                 {
                     "Skin/",
-                    (SkinManager.SkinType)(0 + i),
+                    (SkinManager.SkinType)i,
                     "/",
-                    (Block.BlockType)(0 + j)
+                    (Block.BlockType)j
                 }));
             }
         }

@@ -59,7 +59,7 @@ public class TipHand : MonoBehaviour
         moveTween = transform.DOMove(position, time).ChangeStartValue(position + Vector3.right * 1f + Vector3.down * 1f).SetAutoKill(false).OnComplete(()=> {
             moveTween.PlayBackwards();
             scaleTween.PlayBackwards();
-            GameObject go = Instantiate(ClickEffect) as GameObject;
+            GameObject go = Instantiate(ClickEffect);
             go.transform.SetParent(UICanvas.instance.transform, false);
             go.transform.position = transform.position;
             go.SetActive(true);
