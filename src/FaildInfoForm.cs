@@ -35,8 +35,8 @@ public class FaildInfoForm : Form {
     public static void CloseAll() {
         // Close only starts the fade, and OnDestroy removes the form later. After Clear, that
         // removal finds nothing.
-        foreach (var maf in formList) {
-            maf.Close();
+        foreach (var form in formList) {
+            form.Close();
         }
         formList.Clear();
     }

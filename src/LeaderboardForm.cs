@@ -34,8 +34,8 @@ public class LeaderboardForm : Form
 
     IEnumerator Start()
     {
-        bool date1 = false;
-        bool date2 = false;
+        bool scoreRankDone = false;
+        bool winRankDone = false;
 
         DataManager.RequestScoreRank(da =>
         {
@@ -44,7 +44,7 @@ public class LeaderboardForm : Form
                 Player.LocalPlayer.scorerank = da.dataPlayer.scorerank;
                 dataList1 = da.Ranks;
             }
-            date1 = true;
+            scoreRankDone = true;
         });
 
         DataManager.RequestWinRank(da =>
@@ -54,10 +54,10 @@ public class LeaderboardForm : Form
                 Player.LocalPlayer.wincountrank = da.dataPlayer.wincountrank;
                 dataList2 = da.Ranks;
             }
-            date2 = true;
+            winRankDone = true;
         });
 
-        while (!date1 || !date2)
+        while (!scoreRankDone || !winRankDone)
         {
             yield return 1;
         }

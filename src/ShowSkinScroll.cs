@@ -29,10 +29,10 @@ public class ShowSkinScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
     {
         if (this.isDrag)
         {
-            float num = Input.mousePosition.x - this.startDragPosition.x;
+            float dragDistance = Input.mousePosition.x - this.startDragPosition.x;
             // Drag moves the view by 0.001 per pixel toward the pointer offset, smoothed by 0.2
             // per frame. Overscroll is allowed within -0.15 to 1.15.
-            this.HorizontalValue = Mathf.Clamp(Mathf.Lerp(this.HorizontalValue, this.targetHorizontal - num * 0.001f, 0.2f), -0.15f, 1.15f);
+            this.HorizontalValue = Mathf.Clamp(Mathf.Lerp(this.HorizontalValue, this.targetHorizontal - dragDistance * 0.001f, 0.2f), -0.15f, 1.15f);
         }
         else
         {
@@ -40,25 +40,25 @@ public class ShowSkinScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler,
         }
         if (this.HorizontalValue > this.lastHorizontal)
         {
-            float num2 = this.HorizontalValue - this.lastHorizontal;
-            if (num2 > this.space * 0.1f && this.Index < this.SR.content.childCount - 1)
+            float passed = this.HorizontalValue - this.lastHorizontal;
+            if (passed > this.space * 0.1f && this.Index < this.SR.content.childCount - 1)
             {
                 this.BG1.sprite = this.BGS[this.Index];
                 this.BG2.sprite = this.BGS[this.Index + 1];
                 // The background fades only after 10% of a page has been passed. Alpha goes from 0
                 // at 0.1 page to 1 at a full page.
-                this.BG2.color = new Color(1f, 1f, 1f, (num2 - this.space * 0.1f) / (this.space * 0.9f));
+                this.BG2.color = new Color(1f, 1f, 1f, (passed - this.space * 0.1f) / (this.space * 0.9f));
                 this.BG1.color = new Color(1f, 1f, 1f, 1f - this.BG2.color.a);
             }
         }
         else if (this.HorizontalValue < this.lastHorizontal)
         {
-            float num3 = this.lastHorizontal - this.HorizontalValue;
-            if (num3 > this.space * 0.1f && this.Index > 0)
+            float passed = this.lastHorizontal - this.HorizontalValue;
+            if (passed > this.space * 0.1f && this.Index > 0)
             {
                 this.BG1.sprite = this.BGS[this.Index];
                 this.BG2.sprite = this.BGS[this.Index - 1];
-                this.BG2.color = new Color(1f, 1f, 1f, (num3 - this.space * 0.1f) / (this.space * 0.9f));
+                this.BG2.color = new Color(1f, 1f, 1f, (passed - this.space * 0.1f) / (this.space * 0.9f));
                 this.BG1.color = new Color(1f, 1f, 1f, 1f - this.BG2.color.a);
             }
         }
