@@ -20,15 +20,13 @@ public class SkinItemImage : SkinItem
             Block.BlockType blockType = Block.BlockType.none;
             if (this.isAI)
             {
-                AIGrid component = base.GetComponent<AIGrid>();
-                blockType = component.blockType;
+                blockType = base.GetComponent<AIGrid>().blockType;
                 // AI grids look up sprites using AIControl's skin and ignore the argument.
                 this.image.overrideSprite = SkinManager.blockSprite[(int)AIControl.skinType, (int)blockType];
             }
             else
             {
-                Grid component2 = base.GetComponent<Grid>();
-                blockType = component2.blockType;
+                blockType = base.GetComponent<Grid>().blockType;
                 this.image.overrideSprite = SkinManager.blockSprite[(int)skinType, (int)blockType];
             }
             // Empty cells in the first skin are tinted dark grey; every other case uses white.
@@ -43,8 +41,7 @@ public class SkinItemImage : SkinItem
         }
         else if (this.isBlock)
         {
-            Block component3 = base.GetComponent<Block>();
-            this.image.overrideSprite = SkinManager.colorSprite[(int)skinType, (int)component3.blockType];
+            this.image.overrideSprite = SkinManager.colorSprite[(int)skinType, (int)base.GetComponent<Block>().blockType];
         }
         else if (this.sprites[(int)skinType] != null)
         {
