@@ -66,10 +66,10 @@ public class AdsYuMiBannerUnity {
     /// </summary>
     public static float[] getPosition()
     {
-        float[] array = new float[2];
-        array[0] = _Getposition_X();
-        array[1] = _Getposition_Y();
-        return array;
+        float[] position = new float[2];
+        position[0] = _Getposition_X();
+        position[1] = _Getposition_Y();
+        return position;
     }
     //控制是否展示
     [DllImport("__Internal")]

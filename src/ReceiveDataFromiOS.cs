@@ -45,11 +45,11 @@ public class ReceiveDataFromiOS : MonoBehaviour
         Debug.Log("judge data is right or not ");
         // The data is split on '|'. Field 0, the resolution from fields 2 and 3, and fields 4 and
         // 5 are used. An input with fewer than six fields throws IndexOutOfRangeException.
-        string[] strArray = Data.Split(new char[1] { '|' });
+        string[] fields = Data.Split(new char[1] { '|' });
         // Fields "1080" and "1920" give the resolution "1080*1920".
-        string resolution = strArray[2] + "*" + strArray[3];
+        string resolution = fields[2] + "*" + fields[3];
 
-        LORVOTEC.requestBIData(strArray[0], resolution, strArray[4], strArray[5]);
+        LORVOTEC.requestBIData(fields[0], resolution, fields[4], fields[5]);
         
     }
 
