@@ -11,7 +11,7 @@ public class AdsMogoDemo : MonoSingleton<AdsMogoDemo>
 	
 	private AndroidJavaObject jo;
 	
-	private string LOCATION_TOP = "isBottom";
+	private string LOCATION_BOTTOM = "isBottom";
 	
 	//Android平台调用的参数，需要调用Start()
 	private string MOGO_ID = "YOUR_ADSMOGO_APP_ID"; //开发者后台申请的app的ID
@@ -36,7 +36,7 @@ public class AdsMogoDemo : MonoSingleton<AdsMogoDemo>
 	public void PlayBanner()
 	{
 		// The app ID and the position string both go to the Java side as they are.
-		jo.Call("addBannerAd", MOGO_ID,LOCATION_TOP);
+		jo.Call("addBannerAd", MOGO_ID,LOCATION_BOTTOM);
 		Debug.Log ("PlayBanner!!!!!!");
 	}
 
