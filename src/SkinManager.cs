@@ -63,29 +63,9 @@ public class SkinManager : MonoBehaviour
             blockSprite[i, 0] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)i + "/grid");
             for (int j = 1; j < 8; j++)
             {
-                effectSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
-                {
-                    "Skin/",
-                    (SkinManager.SkinType)i,
-                    "/",
-                    (Block.BlockType)j,
-                    "2"
-                }));
-                colorSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
-                {
-                    "Skin/",
-                    (SkinManager.SkinType)i,
-                    "/",
-                    (Block.BlockType)j,
-                    "1"
-                }));
-                blockSprite[i, j] = Resources.Load<Sprite>(string.Concat(new object[]
-                {
-                    "Skin/",
-                    (SkinManager.SkinType)i,
-                    "/",
-                    (Block.BlockType)j
-                }));
+                effectSprite[i, j] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)i + "/" + (Block.BlockType)j + "2");
+                colorSprite[i, j] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)i + "/" + (Block.BlockType)j + "1");
+                blockSprite[i, j] = Resources.Load<Sprite>("Skin/" + (SkinManager.SkinType)i + "/" + (Block.BlockType)j);
             }
         }
     }
