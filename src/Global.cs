@@ -397,9 +397,6 @@ public class Global : MonoBehaviour {
             File.Delete(ShareImageName);
     }
 
-    private static System.Action<DataArgs> gz;
-    private static System.Action ha;
-
     /// <summary>
     /// 玩家昵称
     /// </summary>

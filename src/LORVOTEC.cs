@@ -10,7 +10,6 @@ public class LORVOTEC : MonoBehaviour
 {
     private const string url = "http://a.app.qq.com/o/simple.jsp?pkgname=com.belvinia.sixcorner";
     private static Action availableVideo;
-    private static Action ip;
 
     public string[] ShareTexts = {
         "这游戏有剧毒！＃六角拼拼＃，可以玩到地老天荒！不能就我一个人中毒！哈哈哈哈",

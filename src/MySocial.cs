@@ -248,11 +248,6 @@ public class MySocial : MonoBehaviour
         }
     }
 
-    private static Dictionary<string, int> ig;
-    private static Dictionary<string, int> ih;
-    private static Dictionary<string, int> ii;
-    private static Dictionary<string, int> ij;
-    private static Dictionary<string, int> ik;
     public static void Share3(string title, string text, string image, string url, Action cb)
     {
         ShareSuccessCallBack = cb;
