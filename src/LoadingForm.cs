@@ -3,7 +3,7 @@ using DG.Tweening;
 
 public class LoadingForm : Form
 {
-    public new static LoadingForm instance = null;
+    public static LoadingForm instance = null;
 
     static int RequestCount = 0;
 

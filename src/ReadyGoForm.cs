@@ -4,7 +4,7 @@ using System.Collections;
 
 public class ReadyGoForm : Form
 {
-    public new static ReadyGoForm instance = null;
+    public static ReadyGoForm instance = null;
 
 
 

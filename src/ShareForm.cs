@@ -5,7 +5,7 @@ using DG.Tweening;
 public class ShareForm : Form
 {
 
-    public new static ShareForm instance = null;
+    public static ShareForm instance = null;
 
     public static GameObject PREFAB;
 

@@ -7,7 +7,7 @@ using DG.Tweening;
 public class TryAgainForm : Form
 {
 
-    public new static TryAgainForm instance = null;
+    public static TryAgainForm instance = null;
     public GameObject GoesOnButton;
     public GameObject TryAgainButton;
     public GameObject ReturnButton;
